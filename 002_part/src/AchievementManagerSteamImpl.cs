@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class AchievementManagerSteamImpl : IAchievementManager
+{
+    public void Init()
+    {
+    }
+
+    public void TrackAchievement(MonAchievementIds id)
+    {
+    }
+
+    public void ClearAllAchievements()
+    {
+    }
+}

@@ -1,0 +1,7 @@
+public class CEContentStarter : LocationChanger {
+
+	private void Awake() {
+		Initialize();
+	}
+
+}

@@ -1,0 +1,23 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class CompareMinigame : MonoBehaviour
+{
+    // Use this for initialization
+    void Awake()
+    {
+        foreach(GameObject picture in _pictures)
+        {
+            if (picture != null)
+            {
+                picture.name = "pic_" + UnityEngine.Random.value;
+                int angel = ((int)(UnityEngine.Random.value * 1000f) % 4) * 90;
+                picture.transform.eulerAngles = new Vector3(0, 0, angel);
+            }
+        }
+    }
+
+    [SerializeField]
+    private List<GameObject> _pictures;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+
+public class EndScreenManager : MonoBehaviour {
+	public void RestartGame()
+	{
+		Application.LoadLevel("Root");
+	}
+}

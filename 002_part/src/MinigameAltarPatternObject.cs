@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class MinigameAltarPatternObject : MonoBehaviour {
+	public PatternPosition ObjectPosition = PatternPosition.Undefined;
+}

@@ -1,0 +1,44 @@
+using System.Collections;
+using UnityEngine;
+
+public class NewsPaperTrigger : MonoBehaviour {
+
+    [SerializeField]
+    private GameState m_requiredState;
+
+    private bool m_triggered = false;
+
+    private MONController m_controller;
+
+    private void Awake() {
+        m_controller = MONController.Instance;
+    }
+
+    private void Update() {
+        if (m_triggered) {
+        	return;
+        }
+        if (!DIContainer.TransitionManager.IsBlackScreen && Triggering()) {
+            StartCoroutine(ShowCredits());
+        }
+    }
+    
+    public bool Triggering() {
+        if (m_controller == null) {
+            return false;
+        }
+        if (!m_controller.Model.StateActive(m_requiredState.StateID)) {
+            return false;
+        }
+        return true;
+    }
+
+    public IEnumerator ShowCredits() {
+        m_triggered = true;
+        DIContainer.TransitionManager.FadeToBlack(true, 2f);
+        while (DIContainer.TransitionManager.IsFading()) {
+            yield return null;
+        }
+        Application.LoadLevelAdditive("Newspaper");
+    }
+}

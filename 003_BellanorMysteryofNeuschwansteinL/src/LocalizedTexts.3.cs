@@ -1,0 +1,7 @@
+namespace Bellanor.MysteryofNeuschwanstein.Localization
+{
+public partial class LocalizedTexts
+    {
+
+    }
+}

@@ -521,7 +521,7 @@ public class AudioService : MonoBehaviour
             return false;
         }
 
-        string languageSuffix = (LocaInitializer.InitedLanguage == Language.German ? "_DE" : "_EN");
+        string languageSuffix = (LocaInitializer.InitedLanguage == Languages.German ? "_DE" : "_EN");
         string audioResourcePath = "Audio/Dialogs/" + LocaInitializer.InitedLanguage + "/" + identifier.Substring(0, 4) + "/" + identifier + languageSuffix;
         AudioClip clip = Resources.Load(audioResourcePath) as AudioClip;
 
@@ -654,7 +654,7 @@ public class AudioService : MonoBehaviour
     
     private AudioClip GetClip(string identifier, SpokenTextType type)
     {
-        string languageSuffix = (LocaInitializer.InitedLanguage == Language.German ? "_DE" : "_EN");
+        string languageSuffix = (LocaInitializer.InitedLanguage == Languages.German ? "_DE" : "_EN");
         string audioResourcePath = "Audio/" + type.ToString() + "/" + LocaInitializer.InitedLanguage + "/" + identifier + languageSuffix;
 
         DebugLogHelper.Instance.Log("Trying to get typed clip: " + audioResourcePath + ", type: " + type, "AudioService", false);

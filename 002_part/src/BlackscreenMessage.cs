@@ -87,7 +87,7 @@ public class BlackscreenMessage : MonoBehaviour {
 		m_messageLabel.enabled = false;
 
 		// change location or set blackfade to false
-		if( m_targetLocation != Location.NONE ) {
+		if( m_targetLocation != Location.None ) {
 			if( m_setStateOnFinish.StateID != 0) {
 				m_controller.Model.SetStateActive( m_setStateOnFinish.StateID );
 			}

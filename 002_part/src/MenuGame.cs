@@ -223,7 +223,7 @@ public class MenuGame : MonoBehaviour
             !m_controller.m_dialogActive &&
             m_controller.IsMenuAvailable )
         {
-            if( m_controller != null && m_controller.CurrentTool != ToolIDs.None )
+            if( m_controller != null && m_controller.CurrentTool != TabletTool.None )
             {
                 Tablet.CancelDevice();
             }

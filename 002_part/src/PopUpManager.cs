@@ -205,7 +205,7 @@ public class PopUpManager : ChangeCursorScript {
             GetComponent<HideObjectOnState>().DeActivate(false);
         }
         if (m_controller != null) {
-            m_controller.CurrentHintLayer = show ? HintLayer.PopUp : HintLayer.Game;
+            m_controller.CurrentHintLayer = show ? HintLayer.Popup : HintLayer.Game;
         }
     }
 }

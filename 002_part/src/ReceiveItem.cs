@@ -84,7 +84,7 @@ public class ReceiveItem : MonoBehaviour
                 }
             }
         }
-        m_itemNameLabel.text = ChBgLib.Text.LocaHelper.Tr(itemLabel, "." + itemLabel);
+        m_itemNameLabel.text = MeldeTroLib.Text.LocaHelper.Tr(itemLabel, "." + itemLabel);
     }
 
     private void OnLocalize()

@@ -47,7 +47,7 @@ public class TabletDiaryEntryButton : MonoBehaviour
 			string mediumBorderID = val + "_Date";
 			m_text = val;
 
-			m_titleLabel.text = ChBgLib.Text.LocaHelper.Tr(mediumBorderID,"."+mediumBorderID);
+			m_titleLabel.text = MeldeTroLib.Text.LocaHelper.Tr(mediumBorderID,"."+mediumBorderID);
 		}
 	}
 

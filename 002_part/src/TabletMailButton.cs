@@ -38,18 +38,18 @@ public class TabletMailButton : MonoBehaviour
 		m_isDispatcher = isSender;
 		m_titleLocaIdent = title;
 
-		string personLoca = ChBgLib.Text.LocaHelper.Tr(m_dispatcher,"."+m_dispatcher);
+		string personLoca = MeldeTroLib.Text.LocaHelper.Tr(m_dispatcher,"."+m_dispatcher);
 		if (personLoca.Length > 10) {
 			personLoca = personLoca.Substring(0, 9) + "...";
 		}
 		if (! m_isDispatcher) {
-			m_personLabel.text = ChBgLib.Text.LocaHelper.Tr("Email_From", ".Email_From") + ": " + personLoca;
+			m_personLabel.text = MeldeTroLib.Text.LocaHelper.Tr("Email_From", ".Email_From") + ": " + personLoca;
 		} else {
 			m_directionArrow.transform.Rotate(gameObject.transform.up, 180);
-			m_personLabel.text = ChBgLib.Text.LocaHelper.Tr("Email_To", ".Email_To") + ": " + personLoca;
+			m_personLabel.text = MeldeTroLib.Text.LocaHelper.Tr("Email_To", ".Email_To") + ": " + personLoca;
 		}
 
-		m_titleLabel.text = ChBgLib.Text.LocaHelper.Tr(title,"."+title);
+		m_titleLabel.text = MeldeTroLib.Text.LocaHelper.Tr(title,"."+title);
 
 		m_manager = manager;
 

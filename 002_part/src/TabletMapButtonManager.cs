@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using ChBgLib.Text;
+using MeldeTroLib.Text;
 
 public class TabletMapButtonManager : MonoBehaviour {
 

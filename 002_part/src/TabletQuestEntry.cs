@@ -1,5 +1,5 @@
 using UnityEngine;
-using ChBgLib.Text;
+using MeldeTroLib.Text;
 
 public class TabletQuestEntry : MonoBehaviour {
 

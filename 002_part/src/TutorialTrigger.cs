@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using ChBgLib.Text;
+using MeldeTroLib.Text;
 
 public class TutorialTrigger : MonoBehaviour {
 

@@ -1,0 +1,5 @@
+public enum AlbumState
+{
+    MeetingMarcel = 90001,
+    NightVision3 = 90002,
+}

@@ -1,0 +1,6 @@
+public enum CamHackElementType
+{
+    Empty,
+    Source,
+    Blocker,
+}

@@ -1,0 +1,5 @@
+public enum Characters
+{
+    None,
+    Sarah,
+}

@@ -1,0 +1,10 @@
+public enum Cursors
+{
+    Normal,
+    Direction_Up,
+    Direction_Down,
+    Direction_Left,
+    Direction_Right,
+    Inspect,
+    Pickup,
+}

@@ -1,0 +1,7 @@
+public enum Difficulty
+{
+    Easy,
+    Normal,
+    Hard,
+    None,
+}

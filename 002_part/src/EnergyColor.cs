@@ -1,0 +1,7 @@
+public enum EnergyColor
+{
+    Yellow,
+    Green,
+    Blue,
+    Red,
+}

@@ -1,0 +1,7 @@
+public enum EnergySwitchDirection
+{
+    Left,
+    Top,
+    Right,
+    Bottom,
+}

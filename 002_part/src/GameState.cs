@@ -1,0 +1,5 @@
+[System.Serializable]
+public class GameState
+{
+    public int StateID;
+}

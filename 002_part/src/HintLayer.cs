@@ -1,0 +1,5 @@
+public enum HintLayer
+{
+    Game,
+    Popup,
+}

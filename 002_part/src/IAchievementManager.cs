@@ -1,0 +1,6 @@
+public interface IAchievementManager
+{
+    void Init();
+    void TrackAchievement(MonAchievementIds achievementId);
+    void ClearAllAchievements();
+}

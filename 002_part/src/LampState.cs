@@ -1,0 +1,6 @@
+public enum LampState
+{
+    Neutral,
+    GreenOn,
+    BlueOn,
+}

@@ -1,0 +1,5 @@
+public enum Languages
+{
+    English,
+    German,
+}

@@ -1,0 +1,5 @@
+public enum Layers
+{
+    UI = 5,
+    CombinationDragItem = 9,
+}

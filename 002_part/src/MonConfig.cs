@@ -1,0 +1,5 @@
+public static class MonConfig
+{
+    public const string AppId = "MysteryOfNeuschwanstein";
+    public const string FullVersionIAPId = "mon_fullversion";
+}

@@ -1,0 +1,6 @@
+public enum SoundType
+{
+    Ambients,
+    OneShots,
+    Effects,
+}

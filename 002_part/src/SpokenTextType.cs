@@ -1,0 +1,8 @@
+public enum SpokenTextType
+{
+    Mails,
+    SarahNotes,
+    AdlerNotes,
+    LudwigDiary,
+    MiscSpokenTexts,
+}

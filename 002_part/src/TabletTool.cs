@@ -1,0 +1,7 @@
+public enum TabletTool
+{
+    None,
+    UV,
+    Camera,
+    NightVision,
+}

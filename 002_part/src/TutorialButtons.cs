@@ -1,0 +1,5 @@
+public enum TutorialButtons
+{
+    Ok,
+    YesNo,
+}

@@ -204,30 +204,13 @@ public class GameStateTests : GameTest
     public void TheDifficultyPopupDefaultsToEasyTakesAToggleAndQuits()
     {
         MONController controller = Boot();
-        GameObject root = Make("Popup_Difficulty");
-        root.SetActive(false);
-        DifficultyPopupManager popup = root.AddComponent<DifficultyPopupManager>();
-        List<UIToggle> toggles = new List<UIToggle>();
-        List<UISprite> backgrounds = new List<UISprite>();
-        for (int i = 0; i < 3; i++)
-        {
-            toggles.Add(Make("Toggle" + i, root).AddComponent<UIToggle>());
-            backgrounds.Add(Make("Background" + i, root).AddComponent<UISprite>());
-        }
-        GameObject accept = Make("Accept", root);
-        accept.SetActive(false);
-        Set(popup, "m_difficultyToggleGroup", toggles);
-        Set(popup, "m_backgroundsBody", backgrounds);
-        Set(popup, "m_acceptButton", accept);
-        AnimationClip leave = new AnimationClip();
-        leave.name = "Leave";
-        leave.length = 0.5f;
-        root.AddComponent<Animation>().AddClip(leave, "Leave");
-        root.SetActive(true);
+        DifficultyPopupManager popup = MakeDifficultyPopup();
+        List<UIToggle> toggles = (List<UIToggle>)Get(popup, "m_difficultyToggleGroup");
+        List<UISprite> backgrounds = (List<UISprite>)Get(popup, "m_backgroundsBody");
 
         Assert.Equal(Difficulty.Easy, DIContainer.PlayerPrefs.Difficulty);
         Assert.True(toggles[0].value);
-        Assert.True(accept.activeSelf);
+        Assert.True(((GameObject)Get(popup, "m_acceptButton")).activeSelf);
 
         toggles[0].value = false;
         toggles[2].value = true;
@@ -238,9 +221,9 @@ public class GameStateTests : GameTest
 
         popup.Accept();
         Run(0.3f);
-        Assert.False(root == null);
+        Assert.False(popup == null);
         Run(0.4f);
-        Assert.True(root == null);
+        Assert.True(popup == null);
         Assert.False(controller.StartOnDifficultyAccept);
     }
 }

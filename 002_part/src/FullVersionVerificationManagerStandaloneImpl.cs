@@ -1,19 +1,37 @@
 using System;
 
+/// <summary>
+/// The full version bought through the billing plug-in, as the Android one does.
+/// </summary>
 public class FullVersionVerificationManagerStandaloneImpl : IFullVersionVerificationManager
 {
     public bool FullVersionPurchased()
     {
-        throw new System.NotImplementedException("Levels and game flow: start screen, locations, dialogs, options, ending, full version, achievements");
+        return MONController.Instance.FullVersion;
     }
 
     public void _Initialize(Action completionHandler)
     {
-        throw new System.NotImplementedException("Levels and game flow: start screen, locations, dialogs, options, ending, full version, achievements");
+        IAP.init(MonConfig.AppId);
+        IAP.requestProductData(null, new string[] { MonConfig.FullVersionIAPId }, productList =>
+        {
+            if (completionHandler != null)
+            {
+                completionHandler();
+            }
+        });
     }
 
     public void _PurchaseItem(string itemName, Action completionHandler)
     {
-        throw new System.NotImplementedException("Levels and game flow: start screen, locations, dialogs, options, ending, full version, achievements");
+        UnityEngine.Debug.Log("[FullVersionVerficationManager] - Purchasing MON Full Version");
+        IAP.purchaseNonconsumableProduct(itemName, (success, message) =>
+        {
+            MONController.Instance.FullVersion = success;
+            if (completionHandler != null)
+            {
+                completionHandler();
+            }
+        });
     }
 }

@@ -156,7 +156,7 @@ public class MONController : MonoBehaviour
     
     public bool ChangeLocation(Location nextRoom, bool forceChange, float fadingDuration, bool fadeToBlack)
     {
-        return ChangeLocation(nextRoom, forceChange, fadingDuration, AudioID.None, false);
+        return ChangeLocation(nextRoom, forceChange, fadingDuration, AudioID.None, fadeToBlack);
     }
     
     public bool ChangeLocation(Location nextRoom, bool forceChange,float fadingDuration, AudioID footsteps, bool fadeToBlack)

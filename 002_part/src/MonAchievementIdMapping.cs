@@ -1,7 +1,10 @@
 public static class MonAchievementIdMapping
 {
+    /// <summary>
+    /// The Game Center id of an achievement, ach_mon_01 to ach_mon_15 as its texts are named.
+    /// </summary>
     public static string GetiOSAchievementId(MonAchievementIds id)
     {
-        throw new System.NotImplementedException("Levels and game flow: start screen, locations, dialogs, options, ending, full version, achievements");
+        return "ach_mon_" + ((int)id + 1).ToString("00");
     }
 }

@@ -1,0 +1,255 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class GameFlowTests : GameTest
+{
+    public GameFlowTests()
+    {
+        Levels["Menu_Start"] = () => MakeScript<StartScreenManager>("Menu_Start");
+        Levels["Popup_Difficulty"] = () => MakeDifficultyPopup();
+        Levels["Popup_Options"] = () => MakeScript<OptionPopupManager>("Popup_Options");
+        Levels["Menu_Game"] = () => MakeMenuGame();
+        Levels["DialogSystem"] = () => MakeScript<DialogPlayer>("DialogSystem");
+        Levels["Credits"] = () => MakeScript<CreditsController>("Credits");
+        foreach (Location location in System.Enum.GetValues(typeof(Location)))
+        {
+            string name = location.ToString();
+            Levels[name] = () => MakeScript<LocationRoot>(name);
+        }
+    }
+
+    [Fact]
+    public void ANewGameAsksForTheDifficultyThenStartsAtTheFirstLocation()
+    {
+        MONController controller = Boot();
+        GameObject.Find("Menu_Start").GetComponent<StartScreenManager>().NewGame();
+        Assert.True(controller.StartOnDifficultyAccept);
+
+        GameObject.Find("Popup_Difficulty").GetComponent<DifficultyPopupManager>().Accept();
+        Run(2.5f);
+
+        Assert.Equal(new[] { "Menu_Start", "Popup_Difficulty", "C1a_L1a_Outside_Night", "Menu_Game" }, Engine.LoadedLevels);
+        Assert.Null(GameObject.Find("Menu_Start"));
+        Assert.Null(GameObject.Find("Popup_Difficulty"));
+        Assert.NotNull(controller.GameMenuScript);
+        Assert.False(DIContainer.TransitionManager.IsFading() || DIContainer.TransitionManager.IsBlackScreen);
+
+        controller.GoBackToMainMenu();
+        Engine.Tick(0.05f);
+        Assert.Null(GameObject.Find("C1a_L1a_Outside_Night"));
+        GameObject.Find("Menu_Start").GetComponent<StartScreenManager>().ContinueGame();
+        Run(2.5f);
+        Assert.Equal("C1a_L1a_Outside_Night", Engine.LoadedLevels[Engine.LoadedLevels.Count - 2]);
+    }
+
+    [Fact]
+    public void ALocationChangerLeavesTheOldLocationForItsTarget()
+    {
+        MONController controller = Boot();
+        controller.InitializeGame();
+        Run(2.5f);
+        MakeScript<LocationChanger>("ToHall", GameObject.Find("C1a_L1a_Outside_Night"), changer =>
+        {
+            Set(changer, "m_targetRoom", Location.W1_C1b_L2a_Drawer);
+            Set(changer, "m_TargetCursor", Cursors.Direction_Right);
+            Set(changer, "m_autoTriggerOnState", State(1001));
+        });
+        Run(0.5f);
+        Assert.Equal(Location.C1a_L1a_Outside_Night, controller.Model.CurrentLocation);
+
+        controller.Model.SetStateActive(1001);
+        Run(2.5f);
+
+        Assert.Null(GameObject.Find("C1a_L1a_Outside_Night"));
+        Assert.NotNull(GameObject.Find("W1_C1b_L2a_Drawer"));
+        Assert.Equal(Location.W1_C1b_L2a_Drawer, controller.Model.CurrentLocation);
+        Assert.Contains(Log, line => line.Contains("Theme started 'Music_MinigameTheme"));
+
+        DIContainer.TransitionManager.FadeToBlack(true, 0f);
+        Assert.False(controller.ChangeLocation(Location.C2a_L1c_Outside_Day, false));
+        DIContainer.TransitionManager.FadeToBlack(false, 0f);
+        controller.InventoryDragObject = Make("Item_4");
+        Assert.False(controller.ChangeLocation(Location.C2a_L1c_Outside_Day, false));
+        Assert.True(controller.ChangeLocation(Location.C2a_L1c_Outside_Day, true));
+        controller.InventoryDragObject = null;
+    }
+
+    [Fact]
+    public void AChapterMessageShowsItsTextThenChangesLocationWithoutFadingOut()
+    {
+        MONController controller = Boot();
+        BlackscreenMessage message = MakeScript<BlackscreenMessage>("Chapter2", null, script =>
+        {
+            Set(script, "m_locaIdent", "Menu_Off");
+            Set(script, "m_targetLocation", Location.C2a_L1c_Outside_Day);
+            Set(script, "m_setStateOnFinish", State(20000));
+            script.gameObject.AddComponent<BoxCollider>();
+        });
+        UILabel label = (UILabel)Get(message, "m_messageLabel");
+        Assert.Equal("Off", label.text);
+
+        Run(3f);
+        Assert.True(DIContainer.TransitionManager.IsBlackScreen);
+        Assert.True(label.alpha > 0.9f);
+        Run(4f);
+
+        Assert.Equal(Location.C2a_L1c_Outside_Day, controller.Model.CurrentLocation);
+        Assert.True(controller.Model.StateActive(20000));
+        Assert.False(DIContainer.TransitionManager.IsBlackScreen);
+    }
+
+    [Fact]
+    public void ADialogPlaysLineByLineAndSetsItsTriggersFirstHideState()
+    {
+        MONController controller = Boot();
+        controller.InitializeGame();
+        Run(2.5f);
+        controller.StartDialog(DialogID.None);
+        Assert.Contains(Log, line => line.Contains("Dialog 'None' not set up"));
+        Assert.DoesNotContain("DialogSystem", Engine.LoadedLevels);
+
+        MakeScript<DialogTrigger>("Thermoskanne", GameObject.Find("C1a_L1a_Outside_Night"), trigger =>
+        {
+            Set(trigger, "m_dialog", DialogID.C3a_L1f_Thermoskanne);
+            Set(trigger, "m_showStates", new List<GameState> { State(30001) });
+            Set(trigger, "m_hideStates", new List<GameState> { State(30002) });
+        });
+        controller.Model.SetStateActive(30001);
+        Engine.Tick(0.05f);
+        UILabel text = GameObject.Find("DialogSystem").GetComponent<DialogPlayer>().GetComponentInChildren<UILabel>();
+        Assert.Equal("Why the rush?", text.text);
+        Assert.True(controller.m_dialogActive);
+        Assert.False(controller.ChangeLocation(Location.C2a_L1c_Outside_Day, false));
+
+        for (int click = 0; click < 3; click++)
+        {
+            Engine.PressMouseButton(0);
+            Engine.Tick(0.05f);
+            Engine.ReleaseMouseButton(0);
+            Engine.Tick(0.05f);
+        }
+
+        Assert.False(controller.m_dialogActive);
+        Assert.True(controller.Model.StateActive(30002));
+        Assert.Null(GameObject.Find("DialogSystem"));
+        Assert.Single(Engine.LoadedLevels.FindAll(level => level == "DialogSystem"));
+    }
+
+    [Fact]
+    public void TheOptionsCloseOnEscapeAndLeadBackToTheMainMenu()
+    {
+        MONController controller = Boot();
+        controller.InitializeGame();
+        Run(2.5f);
+        MenuGame menu = controller.GameMenuScript;
+
+        menu.OpenMenu();
+        Assert.True(menu.MenuOpened);
+        Engine.PressKey(KeyCode.Escape);
+        Engine.Tick(0.05f);
+        Engine.ReleaseKey(KeyCode.Escape);
+        Run(0.6f);
+        Assert.False(menu.MenuOpened);
+        Assert.Null(GameObject.Find("Popup_Options"));
+        Assert.NotNull(GameObject.Find("C1a_L1a_Outside_Night"));
+
+        menu.OpenMenu();
+        GameObject.Find("Popup_Options").GetComponent<OptionPopupManager>().GoToMainMenu();
+        Engine.Tick(0.05f);
+        Assert.Null(GameObject.Find("Popup_Options"));
+        Assert.Null(GameObject.Find("C1a_L1a_Outside_Night"));
+        Assert.Null(GameObject.Find("Menu_Game"));
+        Assert.Equal("Menu_Start", Engine.LoadedLevels[Engine.LoadedLevels.Count - 1]);
+    }
+
+    [Fact]
+    public void TheEndingShowsTheNewspaperOnTheBridgeAndTheCreditsElsewhere()
+    {
+        MONController controller = Boot();
+        controller.ChangeLocation(Location.C5k_L10d_MarienBridge, true);
+        Run(2.5f);
+        MakeScript<EndGameTrigger>("End", GameObject.Find("C5k_L10d_MarienBridge"), trigger => Set(trigger, "m_requiredState", State(50900)));
+        controller.Model.SetStateActive(50900);
+        Engine.Tick(0.05f);
+        Assert.True(DIContainer.TransitionManager.IsFading());
+        Run(5f);
+        Assert.Equal("C5k_L10f_Newspaper", Engine.LoadedLevels[Engine.LoadedLevels.Count - 1]);
+
+        PlayerPrefs.SetString("Language", "German");
+        Newspaper newspaper = MakeScript<Newspaper>("Newspaper");
+        Assert.True(((GameObject)Get(newspaper, "m_NewspaperGerman")).activeSelf);
+        Assert.False(((GameObject)Get(newspaper, "m_NewspaperEnglish")).activeSelf);
+        newspaper.StartBonusContent();
+        Run(2.5f);
+        Assert.Equal(Location.C6a_L10e_MarienBridge, controller.Model.CurrentLocation);
+
+        MakeScript<EndGameTrigger>("End", GameObject.Find("C6a_L10e_MarienBridge"), trigger => Set(trigger, "m_requiredState", State(50900)));
+        Run(2.5f);
+        Assert.Null(GameObject.Find("C6a_L10e_MarienBridge"));
+        CreditsController credits = GameObject.Find("Credits").GetComponent<CreditsController>();
+        Run(2.5f);
+        Assert.False(DIContainer.TransitionManager.IsBlackScreen);
+        credits.BackToMainMenuButtonClicked();
+        Engine.Tick(0.05f);
+        Assert.Null(GameObject.Find("Credits"));
+        Assert.Equal("Menu_Start", Engine.LoadedLevels[Engine.LoadedLevels.Count - 1]);
+
+        GameObject demo = MakeScript<DemoEndScreen>("DemoEnd").gameObject;
+        MakeScript<EndScreenManager>("EndScreen").RestartGame();
+        Engine.Tick(0.05f);
+        Assert.True(demo == null);
+        Assert.Null(GameObject.Find("EndScreen"));
+        Assert.NotNull(MONController.Instance);
+    }
+
+    [Fact]
+    public void ThePayWallSendsAnUnpaidPlayerToTheMainMenuAndLetsAPaidOneOn()
+    {
+        MONController controller = Boot();
+        controller.InitializeGame();
+        Run(2.5f);
+        PayWallManager payWall = MakeScript<PayWallManager>("PayWall", GameObject.Find("C1a_L1a_Outside_Night"), script => Set(script, "m_endState", State(21007)));
+        GameObject popup = (GameObject)Get(payWall, "m_payWallPopup");
+        controller.Model.SetStateActive(21007);
+        Engine.Tick(0.05f);
+        Assert.True(popup.activeSelf);
+
+        payWall.BuyFullVersionYes();
+        Engine.Tick(0.05f);
+        Assert.False(controller.FullVersion);
+        Assert.Null(GameObject.Find("C1a_L1a_Outside_Night"));
+        Assert.Equal("Menu_Start", Engine.LoadedLevels[Engine.LoadedLevels.Count - 1]);
+
+        IAP.PurchasesSucceed = true;
+        try
+        {
+            payWall = MakeScript<PayWallManager>("PayWall");
+            payWall.BuyFullVersionYes();
+        }
+        finally
+        {
+            IAP.PurchasesSucceed = false;
+        }
+        Assert.True(controller.FullVersion);
+        Assert.True(((GameObject)Get(payWall, "m_chapterTransition")).activeSelf);
+        Assert.False(((GameObject)Get(payWall, "m_payWallPopup")).activeSelf);
+        GameObject skipped = MakeScript<PayWallManager>("PayWall").gameObject;
+        Engine.Tick(0.05f);
+        Assert.True(skipped == null);
+        controller.FullVersion = false;
+    }
+
+    [Fact]
+    public void AchievementsAreTrackedThroughTheNullManagerAndTheGameCenterFails()
+    {
+        DIContainerSocial.GetAchievementManager().TrackAchievement(MonAchievementIds.Hacker);
+        Assert.Contains("Track Achievement Hacker", Log);
+
+        IAchievementManager gameCenter = new AchievementManagerIOsImpl();
+        gameCenter.Init();
+        gameCenter.TrackAchievement(MonAchievementIds.Hacker);
+        Assert.Contains("Failed to authenticate", Log);
+        Assert.Contains("Failed to report achievement ach_mon_08", Log);
+    }
+}

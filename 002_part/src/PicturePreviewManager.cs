@@ -118,7 +118,7 @@ public class PicturePreviewManager : MonoBehaviour
 		
 		string folder = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
 		
-		string path = folder + @"\" + m_OutputFileName + ".png";
+		string path = folder + Path.DirectorySeparatorChar + m_OutputFileName + ".png";
 		
 		File.WriteAllBytes(path, newTex.EncodeToPNG());
 	}

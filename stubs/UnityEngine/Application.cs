@@ -230,7 +230,7 @@ namespace UnityEngine
     {
         public static bool Button(Rect position, string text)
         {
-            return false;
+            return Engine.m_guiPressed.Contains(text);
         }
     }
 

@@ -1,4 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine.dll): the frame loop, life cycle, coroutines and the host side (Engine).
+// Host side: Tick runs a frame; mouse and key presses; PressGUIButton(text) clicks the immediate-mode GUI button with
+// that text in the next frame's OnGUI (GUI.Button returns true for it); several calls click several buttons then.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -138,6 +140,7 @@ namespace UnityEngine
         internal static readonly List<Coroutine> m_coroutines = new List<Coroutine>();
         internal static readonly List<Invocation> m_invokes = new List<Invocation>();
         private static readonly List<KeyValuePair<Object, double>> m_destroys = new List<KeyValuePair<Object, double>>();
+        internal static readonly HashSet<string> m_guiPressed = new HashSet<string>();
         private static readonly Dictionary<(Type, string), MethodInfo> m_methods = new Dictionary<(Type, string), MethodInfo>();
         private const BindingFlags DeclaredInstance = BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
@@ -178,8 +181,14 @@ namespace UnityEngine
             m_coroutines.RemoveAll(c => c.m_done);
             CallEach(behaviours, "LateUpdate");
             CallEach(behaviours, "OnGUI");
+            m_guiPressed.Clear();
             RunDestroys();
             Input.EndFrame();
+        }
+
+        public static void PressGUIButton(string text)
+        {
+            m_guiPressed.Add(text);
         }
 
         public static void PressMouseButton(int button)

@@ -1,6 +1,26 @@
 using UnityEngine;
 
+/// <summary>
+/// Switches the inventory bar between the items and the list of objects to find.
+/// </summary>
 public class MenuInventoryUIManager : MonoBehaviour
 {
-    public void SwitchToItems(bool value) { throw new System.NotImplementedException("Playing a location: input, inventory, combining, hints, popups, comments and state-driven objects"); }
+    [SerializeField]
+    private GameObject m_items;
+
+    [SerializeField]
+    private GameObject m_objects;
+
+    [SerializeField]
+    private MenuGridManager m_gridManager;
+
+    public void SwitchToItems(bool value)
+    {
+        m_items.SetActive(value);
+        m_objects.SetActive(!value);
+        if (value)
+        {
+            m_gridManager.RefillInventory();
+        }
+    }
 }

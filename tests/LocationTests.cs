@@ -10,13 +10,6 @@ using Xunit;
 /// </summary>
 public class LocationTests : GameTest
 {
-    private static readonly List<string> s_log = new List<string>();
-
-    static LocationTests()
-    {
-        Application.RegisterLogCallback((message, stack, type) => s_log.Add(message));
-    }
-
     private MONController m_controller;
     private Model m_model;
     private MenuGame m_menu;
@@ -32,7 +25,7 @@ public class LocationTests : GameTest
         m_controller = Boot();
         m_model = m_controller.Model;
         Camera.main.orthographicSize = 360f;
-        s_log.Clear();
+        Log.Clear();
         GameObject root = Make("Menu_Game");
         root.SetActive(false);
         m_menu = root.AddComponent<MenuGame>();
@@ -535,13 +528,13 @@ public class LocationTests : GameTest
         Assert.True(m_model.StateActive(6));
         Assert.Equal("Glued doorknob", m_toaster.text);
 
-        s_log.Clear();
+        Log.Clear();
         Tap(-200, -325);
         Tap(-118, -325);
         Assert.Equal(new[] { 4, 7, 6 }, m_model.CollectedItems);
         Assert.Null(m_controller.ClickedObject);
         Assert.Contains(m_toaster.text, new[] { "Impossible!", "It doesn't work that way!", "I need to use this differently." });
-        Assert.Contains(s_log, line => line.Contains("Audio/MiscSpokenTexts/English/CombiFail_"));
+        Assert.Contains(Log, line => line.Contains("Audio/MiscSpokenTexts/English/CombiFail_"));
 
         Drag(-100, 100, 300, 100);
         Engine.Tick(0.02f);
@@ -700,14 +693,14 @@ public class LocationTests : GameTest
         Assert.False(DIContainer.PlayerPrefs.TutorialOn);
         Assert.False(request.gameObject.activeSelf || map.gameObject.activeSelf);
 
-        Assert.Single(s_log, line => line.Contains("Sound 'sfx_item_obtained' played by 'AudioManager'"));
+        Assert.Single(Log, line => line.Contains("Sound 'sfx_item_obtained' played by 'AudioManager'"));
         m_model.SetStateActive(910);
         Run(0.3f);
-        Assert.DoesNotContain(s_log, line => line.Contains("Loop Sound 'sfx_item_combined' started by 'AudioManager'"));
+        Assert.DoesNotContain(Log, line => line.Contains("Loop Sound 'sfx_item_combined' started by 'AudioManager'"));
         Run(0.3f);
-        Assert.Contains(s_log, line => line.Contains("Loop Sound 'sfx_item_combined' started by 'AudioManager'"));
+        Assert.Contains(Log, line => line.Contains("Loop Sound 'sfx_item_combined' started by 'AudioManager'"));
         location.SetActive(false);
-        Assert.Contains(s_log, line => line.Contains("LoopedSound 'sfx_item_obtained of type Ambients' stopped by 'AudioManager'"));
+        Assert.Contains(Log, line => line.Contains("LoopedSound 'sfx_item_obtained of type Ambients' stopped by 'AudioManager'"));
     }
 
     private static void Cursor(ChangeCursorScript script, Cursors cursor)

@@ -96,6 +96,7 @@ public class TestManager : MonoBehaviour {
 			//Wait until CurrentLocation has been loaded
 			while (CurrentLocation == null) {
 				yield return null;
+				CurrentLocation = GameObject.Find(location.ToString());
 			}
 
 			Debug.Log("Location " + CurrentLocation.name + " finished loading");

@@ -73,6 +73,29 @@ public class MapTests : TabletTest
 	}
 
 	[Fact]
+	public void WithoutAHintTheHintButtonOpensTheMapWhereSomethingIsLeftElseTheTablet()
+	{
+		MONController controller = Boot();
+		MenuGame menu = MakeMenuGame(out TabletManager tablet, out ToolsManager tools);
+		GameObject mapObject = Make("Map");
+		MapManager map = MakeMap(MapButton(mapObject, new[] { Location.C2a_L1c_Outside_Day }, new[] { 0 }));
+		Set(menu, "m_map", mapObject);
+		controller.ChangeDifficulty(Difficulty.Easy, true);
+		Run(10.5f);
+
+		menu.OnHintButtonClicked();
+		Assert.True(tablet.m_tabletOpen);
+		Assert.False(map.m_mapOpen);
+
+		PrebuildData data = new PrebuildData();
+		data.AddTriggerStates(Location.C2a_L1c_Outside_Day, new List<List<int>> { new List<int> { 20018 }, new List<int> { 20019 } });
+		Set(map, "m_prebuildData", data);
+		controller.Model.SetStateActive(20018);
+		menu.OnHintButtonClicked();
+		Assert.True(map.m_mapOpen);
+	}
+
+	[Fact]
 	public void TheMapPopupShowsOnePieceForEachPieceCollected()
 	{
 		MONController controller = Boot();

@@ -1,6 +1,6 @@
 public enum CamHackElementType
 {
-    Empty,
-    Source,
-    Blocker,
+    Empty = 0,
+    Source = 1,
+    Blocker = 2,
 }

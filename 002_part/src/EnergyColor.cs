@@ -1,7 +1,7 @@
 public enum EnergyColor
 {
-    Yellow,
-    Green,
-    Blue,
-    Red,
+    Yellow = 0,
+    Green = 1,
+    Blue = 2,
+    Red = 3,
 }

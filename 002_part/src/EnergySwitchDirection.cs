@@ -1,7 +1,7 @@
 public enum EnergySwitchDirection
 {
-    Left,
-    Top,
-    Right,
-    Bottom,
+    Left = 0,
+    Top = 1,
+    Right = 2,
+    Bottom = 3,
 }

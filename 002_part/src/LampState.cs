@@ -1,6 +1,6 @@
 public enum LampState
 {
-    Neutral,
-    GreenOn,
-    BlueOn,
+    Neutral = 0,
+    GreenOn = 1,
+    BlueOn = 2,
 }

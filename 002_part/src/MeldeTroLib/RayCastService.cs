@@ -2,18 +2,32 @@ using UnityEngine;
 
 namespace MeldeTroLib
 {
+    /// <summary>
+    /// Finds what lies under the mouse through the main camera.
+    /// </summary>
     public class RayCastService
     {
-        public bool GetWorldPositionAtMouse(out Vector3 worldPosition) { throw new System.NotImplementedException("Playing a location: input, inventory, combining, hints, popups, comments and state-driven objects"); }
+        public bool GetWorldPositionAtMouse(out Vector3 worldPosition)
+        {
+            worldPosition = Vector3.zero;
+            if (Camera.main == null)
+            {
+                return false;
+            }
+            worldPosition = Camera.main.ScreenPointToRay(Input.mousePosition).origin;
+            return true;
+        }
+
         public bool GetGameObjectAtMouse(out GameObject gameObject)
         {
-            RaycastHit hit;
             gameObject = null;
-            if (Camera.main != null && Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit))
+            RaycastHit hit;
+            if (Camera.main == null || !Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit))
             {
-                gameObject = hit.collider.gameObject;
+                return false;
             }
-            return gameObject != null;
+            gameObject = hit.collider.gameObject;
+            return true;
         }
     }
 }

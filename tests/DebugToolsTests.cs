@@ -47,7 +47,7 @@ public class DebugToolsTests : GameTest
     [Fact]
     public void TheDebugToolsRunAsWrittenAndEditModeScriptsStayIdleWhilePlaying()
     {
-        SoundTests.Log.Clear();
+        Log.Clear();
         GameObject clipCamera = Make("ClipCamera");
         clipCamera.SetActive(false);
         m_controller.m_ClipCamera = clipCamera;
@@ -92,7 +92,7 @@ public class DebugToolsTests : GameTest
         Assert.Equal((210, 110), (frame.width, frame.height));
         Assert.False(tutorial.enabled);
         Assert.False(tilePreview.activeSelf);
-        Assert.DoesNotContain(SoundTests.Log, l => l.StartsWith("Error") || l.StartsWith("Exception"));
+        Assert.DoesNotContain(Log, l => l.StartsWith("Error") || l.StartsWith("Exception"));
 
         clipCamera.SetActive(false);
         Object.Destroy(tools);

@@ -244,12 +244,12 @@ public class GameFlowTests : GameTest
     public void AchievementsAreTrackedThroughTheNullManagerAndTheGameCenterFails()
     {
         DIContainerSocial.GetAchievementManager().TrackAchievement(MonAchievementIds.Hacker);
-        Assert.Contains("Track Achievement Hacker", Log);
+        Assert.Contains("Log: Track Achievement Hacker", Log);
 
         IAchievementManager gameCenter = new AchievementManagerIOsImpl();
         gameCenter.Init();
         gameCenter.TrackAchievement(MonAchievementIds.Hacker);
-        Assert.Contains("Failed to authenticate", Log);
-        Assert.Contains("Failed to report achievement ach_mon_08", Log);
+        Assert.Contains("Log: Failed to authenticate", Log);
+        Assert.Contains("Log: Failed to report achievement ach_mon_08", Log);
     }
 }

@@ -6,13 +6,6 @@ using Xunit;
 
 public class SoundTests : GameTest
 {
-    internal static readonly List<string> Log = new List<string>();
-
-    static SoundTests()
-    {
-        Application.RegisterLogCallback((text, stackTrace, type) => Log.Add(type + ": " + text));
-    }
-
     private readonly AudioService m_audio;
 
     public SoundTests()

@@ -134,28 +134,6 @@ public class LocationTests : GameTest
         return box;
     }
 
-    private static Animation Anim(GameObject obj, params string[] clips)
-    {
-        Animation anim = obj.AddComponent<Animation>();
-        foreach (string name in clips)
-        {
-            AnimationClip clip = new AnimationClip();
-            clip.name = name;
-            clip.length = 0.5f;
-            anim.AddClip(clip, name);
-            anim.clip = anim.clip ?? clip;
-        }
-        return anim;
-    }
-
-    private static void Wire(object target, params object[] fields)
-    {
-        for (int i = 0; i < fields.Length; i += 2)
-        {
-            Set(target, (string)fields[i], fields[i + 1]);
-        }
-    }
-
     private static List<GameState> States(params int[] ids)
     {
         return new List<int>(ids).ConvertAll(id => new GameState { StateID = id });

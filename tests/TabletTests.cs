@@ -11,22 +11,9 @@ public abstract class TabletTest : GameTest
 	{
 		go.SetActive(false);
 		T component = go.AddComponent<T>();
-		for (int i = 0; i < fields.Length; i += 2)
-		{
-			Set(component, (string)fields[i], fields[i + 1]);
-		}
+		Wire((object)component, fields);
 		go.SetActive(true);
 		return component;
-	}
-
-	protected static Animation Anim(GameObject go, params string[] clips)
-	{
-		Animation anim = go.AddComponent<Animation>();
-		foreach (string clip in clips)
-		{
-			anim.AddClip(new AnimationClip { name = clip, length = 0.1f }, clip);
-		}
-		return anim;
 	}
 
 	protected T Widget<T>(string name, GameObject parent) where T : Component
@@ -155,7 +142,7 @@ public class TabletTests : TabletTest
 
 		tablet.OpenTablet();
 		tablet.UseUV();
-		Run(0.5f);
+		Run(1f);
 
 		Assert.False(tablet.m_tabletOpen);
 		Assert.True(devices.Find("UV").gameObject.activeSelf);
@@ -164,20 +151,20 @@ public class TabletTests : TabletTest
 		Engine.PressKey(KeyCode.Escape);
 		Engine.Tick(0.02f);
 		Engine.ReleaseKey(KeyCode.Escape);
-		Run(0.5f);
+		Run(1f);
 
 		Assert.Equal(TabletTool.None, controller.CurrentTool);
 		Assert.False(devices.Find("UV").gameObject.activeSelf);
 
 		tablet.UseCamera();
-		Run(0.5f);
+		Run(1f);
 		Assert.True(devices.Find("Camera").gameObject.activeSelf);
 		Assert.Equal(1f, devices.Find("Focus").GetComponent<UISprite>().alpha);
 
 		Engine.PressMouseButton(0);
 		Engine.Tick(0.02f);
 		Engine.ReleaseMouseButton(0);
-		Run(0.5f);
+		Run(1f);
 
 		Assert.True(controller.Model.StateActive(10200));
 		Assert.Equal(TabletTool.None, controller.CurrentTool);
@@ -211,7 +198,7 @@ public class TabletTests : TabletTest
 		Assert.True(controller.Model.StateActive(40001));
 
 		tablet.UseNightVision();
-		Run(0.5f);
+		Run(1f);
 		Assert.True(tracksSprite.enabled);
 
 		tablet.CancelDevice();

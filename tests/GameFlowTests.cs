@@ -49,7 +49,7 @@ public class GameFlowTests : GameTest
         MONController controller = Boot();
         controller.InitializeGame();
         Run(2.5f);
-        MakeScript<LocationChanger>("ToHall", GameObject.Find("C1a_L1a_Outside_Night"), changer =>
+        LocationChanger toHall = MakeScript<LocationChanger>("ToHall", GameObject.Find("C1a_L1a_Outside_Night"), changer =>
         {
             Set(changer, "m_targetRoom", Location.W1_C1b_L2a_Drawer);
             Set(changer, "m_TargetCursor", Cursors.Direction_Right);
@@ -57,6 +57,7 @@ public class GameFlowTests : GameTest
         });
         Run(0.5f);
         Assert.Equal(Location.C1a_L1a_Outside_Night, controller.Model.CurrentLocation);
+        Assert.Equal(1f, ((Transform)Get(toHall, "m_arrows")).localRotation.z);
 
         controller.Model.SetStateActive(1001);
         Run(2.5f);

@@ -69,11 +69,6 @@ namespace UnityEngine
             return m_up.Contains(KeyCode.Mouse0 + button);
         }
 
-        public static bool GetKey(KeyCode key)
-        {
-            return m_held.Contains(key);
-        }
-
         public static bool GetKeyDown(KeyCode key)
         {
             return m_down.Contains(key);
@@ -171,7 +166,6 @@ namespace UnityEngine
 
         public static void Quit()
         {
-            Engine.QuitRequested = true;
             Debug.Log("Application.Quit");
         }
     }

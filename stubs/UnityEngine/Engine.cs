@@ -148,8 +148,6 @@ namespace UnityEngine
 
         public static event Action<string, bool> LevelLoaded;
 
-        public static bool QuitRequested { get; internal set; }
-
         public static void Tick(float deltaTime)
         {
             Time.Advance(deltaTime);

@@ -221,15 +221,6 @@ namespace UnityEngine
             data.Strings.Remove(key);
         }
 
-        public static void DeleteAll()
-        {
-            Store data = Data;
-            data.Ints.Clear();
-            data.Floats.Clear();
-            data.Strings.Clear();
-            Save();
-        }
-
         public static void Save()
         {
             Store data = Data;

@@ -11,8 +11,8 @@ public class DebugToolsTests : GameTest
         m_controller = Boot();
     }
 
-    /// <summary>A cheat menu loaded with its level: it destroys itself at the end of its first frame, whose OnGUI gets the clicks.</summary>
-    private GameObject CheatMenuClicks(params string[] buttons)
+    [Fact]
+    public void TheCheatMenuDestroysItselfBeforeItsFirstGUIAndTakesNoClick()
     {
         GameObject cheats = Make("CheatMenu");
         cheats.SetActive(false);
@@ -20,28 +20,13 @@ public class DebugToolsTests : GameTest
         Set(menu, "m_menuCollider", cheats.AddComponent<BoxCollider>());
         Set(menu, "m_overlay", cheats.AddComponent<UISprite>());
         cheats.SetActive(true);
-        foreach (string button in buttons)
-        {
-            Engine.PressGUIButton(button);
-        }
+        Engine.PressGUIButton("Open/Close");
+        Engine.PressGUIButton("General");
+        Engine.PressGUIButton("Language: DE");
         Engine.Tick(0.02f);
-        return cheats;
-    }
 
-    [Fact]
-    public void TheCheatMenuDestroysItselfButItsButtonsWorkInItsOnlyFrame()
-    {
-        Assert.False(CheatMenuClicks());
-
-        CheatMenuClicks("Open/Close", "General", "Language: DE");
-        Assert.Equal(Languages.German, LocaInitializer.InitedLanguage);
-        CheatMenuClicks("Open/Close", "General", "Language: EN");
+        Assert.False(cheats);
         Assert.Equal(Languages.English, LocaInitializer.InitedLanguage);
-
-        CheatMenuClicks("Open/Close", "GoTo", ">> C1b_L2a_EntranceHall_Night");
-        Run(1.5f);
-        Assert.Equal(new[] { "Menu_Start", "C1b_L2a_EntranceHall_Night", "Menu_Game" }, Engine.LoadedLevels);
-        Assert.Equal(Location.C1b_L2a_EntranceHall_Night, m_controller.Model.CurrentLocation);
     }
 
     [Fact]

@@ -24,6 +24,7 @@ public class GameFlowTests : GameTest
     {
         MONController controller = Boot();
         GameObject.Find("Menu_Start").GetComponent<StartScreenManager>().NewGame();
+        Engine.Tick(0.05f);
         Assert.True(controller.StartOnDifficultyAccept);
 
         GameObject.Find("Popup_Difficulty").GetComponent<DifficultyPopupManager>().Accept();
@@ -44,14 +45,14 @@ public class GameFlowTests : GameTest
     }
 
     [Fact]
-    public void ALocationChangerLeavesTheOldLocationForItsTarget()
+    public void ALocationChangerLeavesTheOldLocationForItsMinigameWithItsQuest()
     {
         MONController controller = Boot();
         controller.InitializeGame();
         Run(2.5f);
         LocationChanger toHall = MakeScript<LocationChanger>("ToHall", GameObject.Find("C1a_L1a_Outside_Night"), changer =>
         {
-            Set(changer, "m_targetRoom", Location.W1_C1b_L2a_Drawer);
+            Set(changer, "m_targetRoom", Location.M4a_C2i_L3b_CombinationLock);
             Set(changer, "m_TargetCursor", Cursors.Direction_Right);
             Set(changer, "m_autoTriggerOnState", State(1001));
         });
@@ -63,8 +64,9 @@ public class GameFlowTests : GameTest
         Run(2.5f);
 
         Assert.Null(GameObject.Find("C1a_L1a_Outside_Night"));
-        Assert.NotNull(GameObject.Find("W1_C1b_L2a_Drawer"));
-        Assert.Equal(Location.W1_C1b_L2a_Drawer, controller.Model.CurrentLocation);
+        Assert.NotNull(GameObject.Find("M4a_C2i_L3b_CombinationLock"));
+        Assert.Equal(Location.M4a_C2i_L3b_CombinationLock, controller.Model.CurrentLocation);
+        Assert.Equal("Open combination lock with the correct sequence of numbers.", ((UILabel)Get(controller.GameMenuScript, "m_minigameQuestLabel")).text);
         Assert.Contains(Log, line => line.Contains("Theme started 'Music_MinigameTheme"));
 
         DIContainer.TransitionManager.FadeToBlack(true, 0f);
@@ -117,7 +119,7 @@ public class GameFlowTests : GameTest
             Set(trigger, "m_hideStates", new List<GameState> { State(30002) });
         });
         controller.Model.SetStateActive(30001);
-        Engine.Tick(0.05f);
+        Run(0.1f);
         UILabel text = GameObject.Find("DialogSystem").GetComponent<DialogPlayer>().GetComponentInChildren<UILabel>();
         Assert.Equal("Why the rush?", text.text);
         Assert.True(controller.m_dialogActive);
@@ -156,6 +158,7 @@ public class GameFlowTests : GameTest
         Assert.NotNull(GameObject.Find("C1a_L1a_Outside_Night"));
 
         menu.OpenMenu();
+        Engine.Tick(0.05f);
         GameObject.Find("Popup_Options").GetComponent<OptionPopupManager>().GoToMainMenu();
         Engine.Tick(0.05f);
         Assert.Null(GameObject.Find("Popup_Options"));

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine.dll): the frame loop, life cycle, coroutines and the host side (Engine).
-// Host side: Tick runs a frame; mouse and key presses; PressGUIButton(text) clicks the immediate-mode GUI button with
-// that text in the next frame's OnGUI (GUI.Button returns true for it); several calls click several buttons then.
+// Host side: Tick runs a frame, first loading the levels requested before it; mouse and key presses; PressGUIButton(text)
+// clicks the immediate-mode GUI button with that text in the next frame's OnGUI (GUI.Button returns true for it);
+// several calls click several buttons then.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -140,6 +141,7 @@ namespace UnityEngine
         internal static readonly List<Coroutine> m_coroutines = new List<Coroutine>();
         internal static readonly List<Invocation> m_invokes = new List<Invocation>();
         private static readonly List<KeyValuePair<Object, double>> m_destroys = new List<KeyValuePair<Object, double>>();
+        private static readonly List<KeyValuePair<string, bool>> m_levels = new List<KeyValuePair<string, bool>>();
         internal static readonly HashSet<string> m_guiPressed = new HashSet<string>();
         private static readonly Dictionary<(Type, string), MethodInfo> m_methods = new Dictionary<(Type, string), MethodInfo>();
         private const BindingFlags DeclaredInstance = BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
@@ -150,6 +152,7 @@ namespace UnityEngine
 
         public static void Tick(float deltaTime)
         {
+            LoadLevels();
             Time.Advance(deltaTime);
             Input.BeginFrame();
             MonoBehaviour[] behaviours = m_behaviours.ToArray();
@@ -178,9 +181,9 @@ namespace UnityEngine
             }
             m_coroutines.RemoveAll(c => c.m_done);
             CallEach(behaviours, "LateUpdate");
+            RunDestroys();
             CallEach(behaviours, "OnGUI");
             m_guiPressed.Clear();
-            RunDestroys();
             Input.EndFrame();
         }
 
@@ -217,18 +220,30 @@ namespace UnityEngine
 
         internal static void RequestLevel(string name, bool additive)
         {
-            if (!additive)
-            {
-                foreach (GameObject go in m_objects.ToArray())
-                {
-                    if (go.transform.m_parent == null && !go.m_keepOnLoad)
-                    {
-                        Object.Destroy(go);
-                    }
-                }
-            }
             LoadedLevels.Add(name);
-            LevelLoaded?.Invoke(name, additive);
+            m_levels.Add(new KeyValuePair<string, bool>(name, additive));
+        }
+
+        /// <summary>Brings in the levels requested in the last frame: LoadLevel first destroys what is not kept on load.</summary>
+        private static void LoadLevels()
+        {
+            KeyValuePair<string, bool>[] levels = m_levels.ToArray();
+            m_levels.Clear();
+            foreach (KeyValuePair<string, bool> level in levels)
+            {
+                if (!level.Value)
+                {
+                    foreach (GameObject go in m_objects.ToArray())
+                    {
+                        if (go.transform.m_parent == null && !go.m_keepOnLoad)
+                        {
+                            Object.Destroy(go);
+                        }
+                    }
+                    RunDestroys();
+                }
+                LevelLoaded?.Invoke(level.Key, level.Value);
+            }
         }
 
         private static void CallEach(MonoBehaviour[] behaviours, string method)

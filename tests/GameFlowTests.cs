@@ -42,6 +42,13 @@ public class GameFlowTests : GameTest
         GameObject.Find("Menu_Start").GetComponent<StartScreenManager>().ContinueGame();
         Run(2.5f);
         Assert.Equal("C1a_L1a_Outside_Night", Engine.LoadedLevels[Engine.LoadedLevels.Count - 2]);
+
+        controller.Model.SetStateActive(1001);
+        Object.Destroy(controller.gameObject);
+        Engine.Tick(0.05f);
+        MONController second = Boot();
+        GameObject.Find("Menu_Start").GetComponent<StartScreenManager>().ContinueGame();
+        Assert.True(second.Model.StateActive(1001));
     }
 
     [Fact]
@@ -200,11 +207,14 @@ public class GameFlowTests : GameTest
         Assert.Equal("Menu_Start", Engine.LoadedLevels[Engine.LoadedLevels.Count - 1]);
 
         GameObject demo = MakeScript<DemoEndScreen>("DemoEnd").gameObject;
+        Levels["Root"] = () => Make("Root").AddComponent<MONController>();
         MakeScript<EndScreenManager>("EndScreen").RestartGame();
-        Engine.Tick(0.05f);
+        Run(0.1f);
         Assert.True(demo == null);
         Assert.Null(GameObject.Find("EndScreen"));
-        Assert.NotNull(MONController.Instance);
+        Assert.Same(controller, MONController.Instance);
+        GameObject.Find("Menu_Start").GetComponent<StartScreenManager>().ContinueGame();
+        Assert.True(controller.StartOnDifficultyAccept);
     }
 
     [Fact]

@@ -64,6 +64,10 @@ public class GameStateTests : GameTest
         Assert.Equal(6, result);
         Assert.True(model.CombineIDs(16, 92, out result));
         Assert.Equal(18, result);
+        Assert.True(model.CombineIDs(17, 15, out result));
+        Assert.Equal(18, result);
+        Assert.True(model.CombineIDs(29, 27, out result));
+        Assert.Equal(30, result);
         Assert.False(model.CombineIDs(4, 7, out result));
         Assert.True(model.IsCombinable(9));
         Assert.False(model.IsCombinable(6));

@@ -20,10 +20,11 @@ public class LocationTests : GameTest
     private UISprite m_character, m_hintFill, m_cursor, m_smallCursor;
     private Animation m_bar, m_toasterAnim, m_commentAnim;
 
-    private void MenuGameLevel()
+    private void MenuGameLevel(global::Location location = global::Location.C1a_L1a_Outside_Night)
     {
         m_controller = Boot();
         m_model = m_controller.Model;
+        m_model.CurrentLocation = location;
         Camera.main.orthographicSize = 360f;
         Log.Clear();
         GameObject root = Make("Menu_Game");
@@ -396,7 +397,9 @@ public class LocationTests : GameTest
     [Fact]
     public void ItemsArePickedUpReceivedFromAPopupAndFoundInATeemingPicture()
     {
-        MenuGameLevel();
+        MenuGameLevel(global::Location.W1_C1b_L2a_Drawer);
+        Assert.True(m_list.activeSelf);
+        Assert.False(m_items.activeSelf);
         GameObject location = Location();
         GameObject pickup = Pickup(location, 9, 100, 100);
 
@@ -415,12 +418,10 @@ public class LocationTests : GameTest
         Engine.Tick(0.02f);
 
         Tap(100, 100);
-        Assert.Equal("Rust remover", m_toaster.text);
+        Assert.Null(m_toaster.text);
         Assert.True(m_model.ContainsCollectedItem(9) && m_model.StateActive(9));
         Assert.False(pickup.GetComponent<BoxCollider>().enabled || pickup.GetComponent<UISprite>().enabled);
-        Assert.NotNull(Slot(9));
 
-        m_menu.InventoryUIManager.SwitchToItems(false);
         m_model.SetStateActive(300);
         Run(1.1f);
         Assert.True(item.activeSelf && popUp.activeSelf);
@@ -432,7 +433,7 @@ public class LocationTests : GameTest
         Run(1.1f);
         Assert.True(m_model.ContainsCollectedItem(20) && m_model.StateActive(301));
         Assert.False(receive.activeSelf);
-        Assert.NotNull(Slot(20));
+        Assert.True(Slot(9) && Slot(20));
 
         m_model.SetStateActive(400);
         Run(0.1f);

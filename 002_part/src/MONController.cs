@@ -76,6 +76,8 @@ public class MONController : MonoBehaviour
         {
             Debug.LogError("MONController is singleton - Keeping old Instance");
             Destroy(gameObject);
+            Application.LoadLevelAdditive("Menu_Start");
+            return;
         }
         m_instance = this;
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Switches the inventory bar between the items and the list of objects to find.
+/// Switches the inventory bar between the items and the list of objects to find, which a teeming picture shows first.
 /// </summary>
 public class MenuInventoryUIManager : MonoBehaviour
 {
@@ -13,6 +13,11 @@ public class MenuInventoryUIManager : MonoBehaviour
 
     [SerializeField]
     private MenuGridManager m_gridManager;
+
+    private void Start()
+    {
+        SwitchToItems(!MONController.Instance.CurrentlyTeemingPicture());
+    }
 
     public void SwitchToItems(bool value)
     {

@@ -30,6 +30,7 @@ public class StartScreenManager : MonoBehaviour
         }
         else
         {
+            m_controller.Model.CurrentProfile = DIContainer.PlayerPrefs.CurrentProfile;
             m_controller.InitializeGame();
         }
     }

@@ -1,7 +1,7 @@
 // The start: does Unity's part only. It creates the main camera and the Root object with MONController
 // (the script Unity starts first), runs a few seconds of frames and prints the log.
-// "dotnet run --project example -- <profile> [English|German]" also chooses a profile and a language,
-// as the start menu would; the next run restores them.
+// "dotnet run --project example -- <profile> [English|German]" also sets a profile and a language before the
+// first frame; the next run restores them.
 using UnityEngine;
 
 public static class Program

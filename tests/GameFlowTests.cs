@@ -8,7 +8,8 @@ public class GameFlowTests : GameTest
     {
         Levels["Menu_Start"] = () => MakeScript<StartScreenManager>("Menu_Start");
         Levels["Popup_Difficulty"] = () => MakeDifficultyPopup();
-        Levels["Popup_Options"] = () => MakeScript<OptionPopupManager>("Popup_Options");
+        Levels["Popup_Options"] = () => MakeScript<OptionPopupManager>("Popup_Options", null, popup =>
+            ((List<UIToggle>)Get(popup, "m_languageToggleGroup")).AddRange(new[] { Make("English", popup.gameObject).AddComponent<UIToggle>(), Make("German", popup.gameObject).AddComponent<UIToggle>() }));
         Levels["Menu_Game"] = () => MakeMenuGame();
         Levels["DialogSystem"] = () => MakeScript<DialogPlayer>("DialogSystem");
         Levels["Credits"] = () => MakeScript<CreditsController>("Credits");
@@ -172,6 +173,52 @@ public class GameFlowTests : GameTest
         Assert.Null(GameObject.Find("C1a_L1a_Outside_Night"));
         Assert.Null(GameObject.Find("Menu_Game"));
         Assert.Equal("Menu_Start", Engine.LoadedLevels[Engine.LoadedLevels.Count - 1]);
+    }
+
+    [Fact]
+    public void TheOptionsSetTheVolumesSoundLanguageAndDifficultyThatTheGameFollows()
+    {
+        MONController controller = Boot();
+        controller.ChangeLocation(Location.W1_C1b_L2a_Drawer, true);
+        Run(2.5f);
+        MenuGame menu = controller.GameMenuScript;
+        UILabel shown = (UILabel)Get(MakeScript<TabletQuestEntry>("Quest", (GameObject)Get(menu, "m_tablet"), entry => entry.Initialize("Menu_Off")), "m_questTextLabel");
+        menu.OpenMenu();
+        Engine.Tick(0.05f);
+        OptionPopupManager options = GameObject.Find("Popup_Options").GetComponent<OptionPopupManager>();
+        UISlider music = (UISlider)Get(options, "m_musicVolumeSlider");
+        List<UIToggle> languages = (List<UIToggle>)Get(options, "m_languageToggleGroup");
+        Assert.Equal(0.5f, music.value);
+        Assert.True(languages[0].value && !languages[1].value);
+
+        music.value = 0.2f;
+        options.OnChangeMusicVolume();
+        Assert.Equal(0.2f, SoundTests.SourceOf("Music_MinigameTheme").volume);
+        ((UIToggle)Get(options, "m_soundToggle")).value = false;
+        options.OnChangeSound();
+        Log.Clear();
+        menu.OpenInventory();
+        Assert.Empty(Log);
+
+        languages[0].value = false;
+        languages[1].value = true;
+        options.OnChangeLanguage();
+        Assert.Equal("Aus", shown.text);
+        languages[0].value = true;
+        languages[1].value = false;
+        options.OnChangeLanguage();
+
+        options.OpenDifficulty();
+        Engine.Tick(0.05f);
+        DifficultyPopupManager difficulty = GameObject.Find("Popup_Difficulty").GetComponent<DifficultyPopupManager>();
+        ((List<UIToggle>)Get(difficulty, "m_difficultyToggleGroup"))[2].value = true;
+        difficulty.OnChangeDifficultyLevel();
+        difficulty.Accept();
+        Run(1f);
+        Assert.Null(GameObject.Find("Popup_Difficulty"));
+        Assert.NotNull(GameObject.Find("Popup_Options"));
+        Assert.Equal(Difficulty.Hard, DIContainer.PlayerPrefs.Difficulty);
+        Assert.False(((GameObject)Get(menu, "m_hintRootElement")).activeSelf);
     }
 
     [Fact]

@@ -1,4 +1,4 @@
-// Stand-in for NGUI (Tasharen Entertainment's UI plug-in): buttons, grid and toggle keep their values.
+// Stand-in for NGUI (Tasharen Entertainment's UI plug-in): buttons, grid, toggle and slider keep their values.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -26,4 +26,9 @@ public class UIGrid : UIWidgetContainer
 public class UIToggle : UIWidgetContainer
 {
     public bool value { get; set; }
+}
+
+public class UISlider : UIWidgetContainer
+{
+    public float value { get; set; }
 }

@@ -130,8 +130,8 @@ public class BonusContentTests : GameTest
     [Fact]
     public void APictureFadesToFullScaleAndExportsAsPngOverAnEarlierExport()
     {
-        string pictures = Directory.CreateTempSubdirectory("pictures").FullName;
-        Environment.SetEnvironmentVariable("XDG_PICTURES_DIR", pictures);
+        string home = Environment.GetEnvironmentVariable("HOME"), pictures = Path.Combine(Directory.CreateTempSubdirectory("home").FullName, "Pictures");
+        Environment.SetEnvironmentVariable("HOME", Path.GetDirectoryName(pictures));
         try
         {
             GameObject root = Make("Artwork");
@@ -167,15 +167,15 @@ public class BonusContentTests : GameTest
         }
         finally
         {
-            Environment.SetEnvironmentVariable("XDG_PICTURES_DIR", null);
+            Environment.SetEnvironmentVariable("HOME", home);
         }
     }
 
     [Fact]
     public void ASongShowsItsTitlePlaysStopsAndExportsButKeepsAnEarlierExport()
     {
-        string music = Directory.CreateTempSubdirectory("music").FullName;
-        Environment.SetEnvironmentVariable("XDG_MUSIC_DIR", music);
+        string home = Environment.GetEnvironmentVariable("HOME"), music = Path.Combine(Directory.CreateTempSubdirectory("home").FullName, "Music");
+        Environment.SetEnvironmentVariable("HOME", Path.GetDirectoryName(music));
         try
         {
             SongPlayerManager suspense = Song(AudioID.Music_SuspenseTheme, out UILabel title);
@@ -200,7 +200,7 @@ public class BonusContentTests : GameTest
         }
         finally
         {
-            Environment.SetEnvironmentVariable("XDG_MUSIC_DIR", null);
+            Environment.SetEnvironmentVariable("HOME", home);
         }
     }
 

@@ -130,6 +130,7 @@ public class GameFlowTests : GameTest
         Run(0.1f);
         UILabel text = GameObject.Find("DialogSystem").GetComponent<DialogPlayer>().GetComponentInChildren<UILabel>();
         Assert.Equal("Why the rush?", text.text);
+        Assert.NotNull(SoundTests.SourceOf("D_C3a_L1f_Thermoskanne_0_EN"));
         Assert.True(controller.m_dialogActive);
         Assert.False(controller.ChangeLocation(Location.C2a_L1c_Outside_Day, false));
 

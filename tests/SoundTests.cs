@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -100,18 +99,14 @@ public class SoundTests : GameTest
         Assert.False(m_audio.IsSpokenTextPlaying);
         Assert.Contains("Log: [AudioService] Sound Audio/Mails/English/Email_Text_4_EN not found.", Log);
 
-        // a dialog's speech clip, as the dialogs would ship it
-        string audio = Path.Combine(Application.dataPath, "Resources", "Audio");
-        Directory.CreateDirectory(Path.Combine(audio, "Dialogs", "German", "C1b_"));
-        File.Copy(Path.Combine(audio, "MiscSpokenTexts", "German", "CombiFail_1_DE.wav"), Path.Combine(audio, "Dialogs", "German", "C1b_", "C1b_L2a_Entrance_01_DE.wav"), true);
         try
         {
             LocaInitializer.InitLoca(Languages.German, true);
             Assert.True(m_audio.PlaySpokenText("Billings_Brief", SpokenTextType.MiscSpokenTexts, "test"));
             Assert.Equal("Billings_Brief_DE", spoken.clip.name);
-            Assert.True(m_audio.PlaySpeechText("C1b_L2a_Entrance_01"));
+            Assert.True(m_audio.PlaySpeechText("D_C3a_L1f_Thermoskanne_0"));
             Run(0.4f);
-            Assert.Equal("C1b_L2a_Entrance_01_DE", spoken.clip.name);
+            Assert.Equal("D_C3a_L1f_Thermoskanne_0_DE", spoken.clip.name);
             Assert.True(m_audio.DialogPlaying);
             m_audio.StopDialogText();
             Run(0.4f);
@@ -119,7 +114,6 @@ public class SoundTests : GameTest
         }
         finally
         {
-            Directory.Delete(Path.Combine(audio, "Dialogs"), true);
             LocaInitializer.InitLoca(Languages.English, true);
         }
     }

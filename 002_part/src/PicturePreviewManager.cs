@@ -32,7 +32,7 @@ public class PicturePreviewManager : MonoBehaviour
 	{
 		if (m_exportable)
 		{
-			m_pathLabel.text = "Export path: " + Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
+			m_pathLabel.text = "Export path: " + Environment.GetFolderPath(Environment.SpecialFolder.MyPictures, Environment.SpecialFolderOption.Create);
 		}
 		else
 		{
@@ -116,7 +116,7 @@ public class PicturePreviewManager : MonoBehaviour
 		newTex.SetPixels(0, 0, 1024, 768, tex.GetPixels(0, 256, 1024, 768));
 		newTex.Apply();
 		
-		string folder = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
+		string folder = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures, Environment.SpecialFolderOption.Create);
 		
 		string path = folder + Path.DirectorySeparatorChar + m_OutputFileName + ".png";
 		

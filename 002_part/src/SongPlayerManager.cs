@@ -56,7 +56,7 @@ public class SongPlayerManager : MonoBehaviour
 		
 		string sourcePath = Path.Combine(Application.streamingAssetsPath, m_audioFile.ToString());
 		
-		string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyMusic), "Mystery Of Neuschwanstein");
+		string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyMusic, Environment.SpecialFolderOption.Create), "Mystery Of Neuschwanstein");
 		
 		if (!Directory.Exists(folder))
 		{

@@ -579,9 +579,13 @@ public class LocationTests : GameTest
         Wire(Make("Comment", location).AddComponent<CommentManager>(), "m_character", Characters.Sarah, "m_commentLocaIdent", "K_C2c_L3a_Schredder_0",
             "m_triggerOnState", new GameState { StateID = 802 }, "m_setStateOnSeen", new GameState { StateID = 803 });
         Wire(Make("News", location).AddComponent<NewsTrigger>(), "m_messageLocaIdent", "Item_9", "m_requiredStates", States(804));
-        ActionStateTrigger action = Make("Action", location).AddComponent<ActionStateTrigger>();
-        Wire(action, "m_requiredStates", States(805), "m_resultingStates", States(806));
-        action.m_executedActions.Add(new EventDelegate(m_menu, "OpenInventory"));
+        void Action(GameObject root)
+        {
+            ActionStateTrigger action = Make("Action", root).AddComponent<ActionStateTrigger>();
+            Wire(action, "m_requiredStates", States(805), "m_resultingStates", States(806), "m_dontTriggerIfState", new GameState { StateID = 806 });
+            action.m_executedActions.Add(new EventDelegate(m_menu, "OpenInventory"));
+        }
+        Action(location);
         Animation anim = Anim(Make("Animated", location), "Fall");
         Wire(Make("AnimationTrigger", location).AddComponent<AnimationTrigger>(), "m_requiredStates", States(807),
             "m_resultingState", new GameState { StateID = 808 }, "m_animations", new List<Animation> { anim }, "m_animationClips", new List<string> { "Fall" });
@@ -617,6 +621,16 @@ public class LocationTests : GameTest
         Run(0.5f);
         Assert.True(m_model.StateActive(808));
         Assert.False(m_blocker.GetComponent<BoxCollider>().enabled || m_menu.EscapeButtonBlocked);
+
+        Levels["C1a_L1a_Outside_Night"] = () =>
+        {
+            GameObject again = Location();
+            Action(again);
+            again.SetActive(true);
+        };
+        Application.LoadLevelAdditive("C1a_L1a_Outside_Night");
+        Engine.Tick(0.02f);
+        Assert.Equal("Leave", Playing(m_bar));
     }
 
     private TutorialTrigger Tutorial(GameObject location, TutorialButtons buttons, int triggerState, int closeState)

@@ -224,7 +224,7 @@ namespace UnityEngine
             m_levels.Add(new KeyValuePair<string, bool>(name, additive));
         }
 
-        /// <summary>Brings in the levels requested in the last frame: LoadLevel first destroys what is not kept on load.</summary>
+        /// <summary>Brings in the levels requested in the last frame: LoadLevel first destroys what is not kept on load; what a level destroys in its Awake goes before its first Update.</summary>
         private static void LoadLevels()
         {
             KeyValuePair<string, bool>[] levels = m_levels.ToArray();
@@ -243,6 +243,7 @@ namespace UnityEngine
                     RunDestroys();
                 }
                 LevelLoaded?.Invoke(level.Key, level.Value);
+                RunDestroys();
             }
         }
 

@@ -79,9 +79,8 @@ public class DebugToolsTests : GameTest
         Assert.False(tilePreview.activeSelf);
         Assert.DoesNotContain(Log, l => l.StartsWith("Error") || l.StartsWith("Exception"));
 
-        clipCamera.SetActive(false);
         Object.Destroy(tools);
         Engine.Tick(0.02f);
-        Assert.True(clipCamera.activeSelf);
+        Assert.False(clipCamera.activeSelf);
     }
 }

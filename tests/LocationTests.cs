@@ -621,16 +621,28 @@ public class LocationTests : GameTest
         Run(0.5f);
         Assert.True(m_model.StateActive(808));
         Assert.False(m_blocker.GetComponent<BoxCollider>().enabled || m_menu.EscapeButtonBlocked);
+        List<Animation> swing = new List<Animation> { Anim(Make("Swinging", location), "Swing") };
+        GameObject swingTrigger = MakeScript<AnimationTrigger>("SwingTrigger", location, t => Wire(t, "m_requiredStates", States(809), "m_animations", swing)).gameObject;
+        m_model.SetStateActive(809);
+        Run(0.1f);
+        Assert.True(m_menu.EscapeButtonBlocked);
+        swingTrigger.SetActive(false);
+        Assert.False(m_blocker.GetComponent<BoxCollider>().enabled || m_menu.EscapeButtonBlocked);
 
+        Animation fallen = null;
         Levels["C1a_L1a_Outside_Night"] = () =>
         {
             GameObject again = Location();
             Action(again);
+            fallen = Anim(Make("Animated", again), "Idle", "Fall");
+            Wire(Make("AnimationTrigger", again).AddComponent<AnimationTrigger>(), "m_requiredStates", States(807), "m_resultingState", new GameState { StateID = 808 },
+                "m_animations", new List<Animation> { fallen }, "m_animationClips", new List<string> { "Fall" }, "m_deactivateAfterAnim", false);
             again.SetActive(true);
         };
         Application.LoadLevelAdditive("C1a_L1a_Outside_Night");
         Engine.Tick(0.02f);
         Assert.Equal("Leave", Playing(m_bar));
+        Assert.InRange(fallen["Fall"].normalizedTime, 1f, 1.1f);
     }
 
     private TutorialTrigger Tutorial(GameObject location, TutorialButtons buttons, int triggerState, int closeState)

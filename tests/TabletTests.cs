@@ -170,6 +170,14 @@ public class TabletTests : TabletTest
 		Assert.Equal(TabletTool.None, controller.CurrentTool);
 		Assert.False(devices.Find("Camera").gameObject.activeSelf);
 		Assert.False(statueSprite.enabled);
+
+		Run(1f);
+		tablet.UseCamera();
+		Engine.Tick(0.02f);
+		tablet.CancelDevice();
+		Run(1f);
+		Assert.False(devices.Find("Camera").gameObject.activeSelf);
+		Assert.True(devices.Find("CancelDevice").GetComponent<Animation>()["Leave"].enabled);
 	}
 
 	[Fact]

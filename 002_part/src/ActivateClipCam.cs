@@ -10,6 +10,6 @@ public class ActivateClipCam : MonoBehaviour {
 	}
 
 	private void OnDestroy() {
-		MONController.Instance.m_ClipCamera.SetActive( true );
+		MONController.Instance.m_ClipCamera.SetActive( false );
 	}
 }

@@ -76,14 +76,16 @@ public class AnimationTrigger : MonoBehaviour {
 	private void JumpToEndOfAnimations() {
 		m_triggered = true;
 		foreach( var anim in m_animations ) {
-			anim.Play();
+			int i = m_animations.IndexOf( anim );
+			string clip = m_animationClips.Count > i && m_animationClips[i] != string.Empty ? m_animationClips[i] : anim.clip.name;
+			anim.Play( clip );
 
-			anim[anim.clip.name].normalizedTime = 1f;
-			anim[anim.clip.name].enabled = true;
+			anim[clip].normalizedTime = 1f;
+			anim[clip].enabled = true;
 
 			anim.Sample();
 
-			anim[anim.clip.name].enabled = false;
+			anim[clip].enabled = false;
 		}
 	}
 
@@ -126,6 +128,11 @@ public class AnimationTrigger : MonoBehaviour {
 		// I.e. if somebody deactivates the object being played, make sure the new state is being set.
 		if( m_animating && m_resultingState.StateID != 0 ) {
 			m_controller.Model.SetStateActive( m_resultingState.StateID );
+		}
+		// The stopped animation no longer blocks the input.
+		if( m_animating ) {
+			m_controller.GameMenuScript.EscapeButtonBlocked = false;
+			m_controller.GameMenuScript.m_DialogInputblocker.enabled = false;
 		}
 	}
 

@@ -31,6 +31,8 @@ public class CamHackManager : MonoBehaviour
 
 	void OnEnable()
 	{
+		m_sources.Clear();
+		m_inputEnabled = false;
 		float durationPictureAppears = 2f;
 		List<Color32> sourceColor = new List<Color32>();
 		for (int i = 0; i < this.m_gridElements.Count; i++)

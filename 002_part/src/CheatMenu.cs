@@ -270,7 +270,7 @@ public class CheatMenu : MonoBehaviour
                     }
                 }
 
-                if (GUI.Button(new Rect(m_buttonWidth * 5, 0, m_buttonWidth * 2, m_buttonHeight),
+                if (GUI.Button(new Rect(m_buttonWidth * 6, 0, m_buttonWidth * 2, m_buttonHeight),
                                                 "Fetch Location Items"))
                 {
                     FetchLocationItems();

@@ -32,6 +32,7 @@ public class Combinator : ChangeCursorScript
 	private MONController m_controller;
 
     private bool m_animating = false;
+    private GameObject m_resultItem;
 
     public int CombineID
     {
@@ -101,7 +102,7 @@ public class Combinator : ChangeCursorScript
         sparkle.transform.parent = transform.parent;
         Destroy(sparkle, 2.0f);
 
-        GameObject resultItem = new GameObject("CombineResult");
+        GameObject resultItem = m_resultItem = new GameObject("CombineResult");
         resultItem.transform.parent = transform.parent;
         UIPanel panel = resultItem.AddComponent<UIPanel>();
         if(panel != null)
@@ -156,6 +157,7 @@ public class Combinator : ChangeCursorScript
         {
             m_animating = false;
             m_controller.Model.AddItem(ResultingID);
+            Destroy(m_resultItem);
         }
     }
 }

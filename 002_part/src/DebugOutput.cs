@@ -11,6 +11,11 @@ public class DebugOutput : MonoBehaviour
         Application.RegisterLogCallback(HandleLog);
     }
 
+    void OnDestroy()
+    {
+        Application.RegisterLogCallback(null);
+    }
+
     void OnGUI()
     {
         

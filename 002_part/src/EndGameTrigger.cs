@@ -46,7 +46,7 @@ public class EndGameTrigger : MonoBehaviour {
     {
         m_triggered = true;
         m_controller.ChangeLocation(Location.C5k_L10f_Newspaper, true, 2f, true);
-        return null;
+        yield break;
     }
 
     public IEnumerator ShowCredits()

@@ -163,7 +163,10 @@ public class EnergyPipe : MonoBehaviour
 
             foreach (EnergyPipe pipe in m_connectedPipes)
             {
-                pipe.Lock();
+                if (pipe != null)
+                {
+                    pipe.Lock();
+                }
             }
             foreach (EnergySwitchPoint switchPoint in m_connectedSwitches)
             {

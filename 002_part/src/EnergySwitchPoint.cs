@@ -139,7 +139,10 @@ public class EnergySwitchPoint : MonoBehaviour
        {
            m_checkedThisTurn = true;
 
-           m_currentPipe.Activate((EnergyColor)(((int)inputColor +1)%4));
+           if (m_currentPipe != null)
+           {
+               m_currentPipe.Activate((EnergyColor)(((int)inputColor +1)%4));
+           }
        }
    }
 

@@ -19,7 +19,7 @@ public class JigsawElement : MonoBehaviour
     private void Awake()
     {
         m_positionOrigin = base.gameObject.transform.position;
-        m_currentRotation = (int)base.transform.eulerAngles.z;
+        m_currentRotation = Mathf.RoundToInt(base.transform.eulerAngles.z);
         m_rotationOrigin = m_currentRotation;
         m_maxTop = Camera.main.orthographicSize;
         m_maxLeft = m_maxTop * Camera.main.aspect;
@@ -46,7 +46,7 @@ public class JigsawElement : MonoBehaviour
                 //Check if rotation is correct
                 Vector3 currentROT = base.gameObject.transform.eulerAngles;
                 Vector3 targetROT = target.eulerAngles;
-                if ((int)currentROT.x == (int)targetROT.x && (int)currentROT.y == (int)targetROT.y && (int)currentROT.z == (int)targetROT.z)
+                if (Mathf.RoundToInt(currentROT.x) % 360 == Mathf.RoundToInt(targetROT.x) % 360 && Mathf.RoundToInt(currentROT.y) % 360 == Mathf.RoundToInt(targetROT.y) % 360 && Mathf.RoundToInt(currentROT.z) % 360 == Mathf.RoundToInt(targetROT.z) % 360)
                 {
                     m_currentTarget = target;
                     return target;

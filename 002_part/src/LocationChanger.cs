@@ -89,7 +89,7 @@ public class LocationChanger : ChangeCursorScript
 
     void Start()
     {
-        if (m_targetAnimation != null && m_arrows.gameObject.activeInHierarchy)
+        if (m_targetAnimation != null && (m_arrows == null || m_arrows.gameObject.activeInHierarchy))
         {
             if (m_randomDelay)
             {

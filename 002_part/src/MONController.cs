@@ -354,7 +354,10 @@ public class MONController : MonoBehaviour
             }
             else
             {
-                int.TryParse(txt.Substring(txt.IndexOf("_") + 1), out itemID);
+                if (!int.TryParse(txt.Substring(txt.IndexOf("_") + 1), out itemID))
+                {
+                    itemID = -1;
+                }
             }
 
             if (itemID != -1)
@@ -531,7 +534,7 @@ public class MONController : MonoBehaviour
         if (hints.Count > 0 && HintAvailable)
         {
             HintAvailable = false;
-            int index = (int) (Random.value * hints.Count);
+            int index = (int) (Random.value * hints.Count) % hints.Count;
             GameObject hint = hints[index];
             
             float hintDuration = 3.0f;

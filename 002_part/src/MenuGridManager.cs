@@ -353,7 +353,7 @@ public class MenuGridManager : MonoBehaviour
       return;
     }
     // shift back if the offset leaves empty slots at the end
-    if ( m_inventoryItems.Count > m_maxItemsInInventory - 1 && m_inventoryItems.Count - m_controller.Model.CurrentInventoryOffset < m_maxItemsInInventory )
+    if ( m_controller.Model.CurrentInventoryOffset > 0 && m_inventoryItems.Count - m_controller.Model.CurrentInventoryOffset < m_maxItemsInInventory )
     {
       ShowPreviousItems( false );
       return;
@@ -737,6 +737,10 @@ public class MenuGridManager : MonoBehaviour
       {
         m_hovering = false;
       }
+    }
+    else
+    {
+      m_hovering = false;
     }
   }
 

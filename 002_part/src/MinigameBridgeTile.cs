@@ -84,6 +84,7 @@ public class MinigameBridgeTile : MonoBehaviour
         float differenz = connB - connA;
         if (differenz == 0f)
         {
+            m_cables.Add(null);
             return;
         }
 

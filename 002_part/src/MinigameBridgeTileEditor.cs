@@ -8,6 +8,8 @@ public class MinigameBridgeTileEditor : MonoBehaviour
     {
         if (!Application.isPlaying)
         {
+            m_tile = GetComponent<MinigameBridgeTile>();
+            Init();
             return;
         }
 

@@ -79,6 +79,7 @@ public class MinigameZodiacManager : MonoBehaviour {
 	}
 
 	public void SkipMinigame() {
+		m_finished = true;
 		FinishZodiacMinigame();
 	}
 

@@ -78,7 +78,7 @@ public class ReceiveItem : MonoBehaviour
                         }
                     }
                     itemLabel = "Item_" + stackItemKey + "_Singular";
-                    string itemId = "Item_" + stackItems[stackItemKey][usedItemIndex];
+                    string itemId = "Item_" + stackItems[stackItemKey][Mathf.Min(usedItemIndex, stackItems[stackItemKey].Count - 1)];
                     m_itemSprite.spriteName = itemId;
                     break;
                 }

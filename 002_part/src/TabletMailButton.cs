@@ -45,7 +45,10 @@ public class TabletMailButton : MonoBehaviour
 		if (! m_isDispatcher) {
 			m_personLabel.text = MeldeTroLib.Text.LocaHelper.Tr("Email_From", ".Email_From") + ": " + personLoca;
 		} else {
-			m_directionArrow.transform.Rotate(gameObject.transform.up, 180);
+			// the arrow turns on the first Initialize only, not again on a relocalize
+			if (m_manager == null) {
+				m_directionArrow.transform.Rotate(gameObject.transform.up, 180);
+			}
 			m_personLabel.text = MeldeTroLib.Text.LocaHelper.Tr("Email_To", ".Email_To") + ": " + personLoca;
 		}
 

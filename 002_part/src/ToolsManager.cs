@@ -99,6 +99,9 @@ public class ToolsManager : MonoBehaviour {
 	private IEnumerator SetCameraActive(bool value) {
 		if(value) {
 			yield return new WaitForSeconds(0.3f);
+			if(m_currentTool != TabletTool.Camera) {
+				yield break;
+			}
 			m_camera.SetActive(true);
 
 			m_DeviceCancelButton.Play("Enter");
@@ -152,6 +155,9 @@ public class ToolsManager : MonoBehaviour {
 	private IEnumerator SetUVActive(bool value) {
 		if(value) {
 			yield return new WaitForSeconds(0.3f);
+			if(m_currentTool != TabletTool.UV) {
+				yield break;
+			}
 			m_uv.SetActive(true);
 
 			m_DeviceCancelButton.Play("Enter");
@@ -176,6 +182,9 @@ public class ToolsManager : MonoBehaviour {
 	private IEnumerator SetNightvisionActive(bool value) {
 		if(value) {
 			yield return new WaitForSeconds(0.3f);
+			if(m_currentTool != TabletTool.NightVision) {
+				yield break;
+			}
 
 			m_DeviceCancelButton.Play("Enter");
 		} else {

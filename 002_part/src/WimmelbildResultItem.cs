@@ -52,6 +52,10 @@ public class WimmelbildResultItem : MonoBehaviour
         if (m_collectAnimation.isPlaying)
         {
             m_controller.Model.AddItem(m_resultingItemID);
+            if (m_resultingState.StateID != 0)
+            {
+                m_controller.Model.SetStateActive(m_resultingState.StateID);
+            }
         }
     }
 }

@@ -122,6 +122,12 @@ namespace UnityEngine
             get { return true; }
         }
 
+        /// <summary>The stand-in runs the game as a player, never as the editor.</summary>
+        public static bool isEditor
+        {
+            get { return false; }
+        }
+
         public static string dataPath
         {
             get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); }
@@ -161,6 +167,11 @@ namespace UnityEngine
             if (handler != null)
             {
                 Debug.m_callbacks.Add(handler);
+            }
+            else if (Debug.m_callbacks.Count > 0)
+            {
+                // Unity keeps one script handler and null clears it; the host's handlers registered before it stay
+                Debug.m_callbacks.RemoveAt(Debug.m_callbacks.Count - 1);
             }
         }
 

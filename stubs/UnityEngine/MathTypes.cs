@@ -368,6 +368,16 @@ namespace UnityEngine
             return a < b ? a : b;
         }
 
+        public static int Min(int a, int b)
+        {
+            return a < b ? a : b;
+        }
+
+        public static int RoundToInt(float f)
+        {
+            return (int)Math.Round(f);
+        }
+
         public static float Abs(float f)
         {
             return Math.Abs(f);

@@ -13,11 +13,19 @@ namespace MeldeTroLib
 
         public void Log(string message, string category, bool onlyInEditor)
         {
+            if (onlyInEditor && !Application.isEditor)
+            {
+                return;
+            }
             Debug.Log("[" + category + "] " + message);
         }
 
         public void LogError(string message, string category, bool onlyInEditor)
         {
+            if (onlyInEditor && !Application.isEditor)
+            {
+                return;
+            }
             Debug.LogError("[" + category + "] " + message);
         }
     }

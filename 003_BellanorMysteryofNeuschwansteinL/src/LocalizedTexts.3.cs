@@ -1,7 +1,0 @@
-namespace Bellanor.MysteryofNeuschwanstein.Localization
-{
-public partial class LocalizedTexts
-    {
-
-    }
-}

@@ -58,7 +58,7 @@ public class GameFlowTests : GameTest
         MONController controller = Boot();
         controller.InitializeGame();
         Run(2.5f);
-        LocationChanger toHall = MakeScript<LocationChanger>("ToHall", GameObject.Find("C1a_L1a_Outside_Night"), changer =>
+        LocationChanger toLock = MakeScript<LocationChanger>("ToLock", GameObject.Find("C1a_L1a_Outside_Night"), changer =>
         {
             Set(changer, "m_targetRoom", Location.M4a_C2i_L3b_CombinationLock);
             Set(changer, "m_TargetCursor", Cursors.Direction_Right);
@@ -66,7 +66,7 @@ public class GameFlowTests : GameTest
         });
         Run(0.5f);
         Assert.Equal(Location.C1a_L1a_Outside_Night, controller.Model.CurrentLocation);
-        Assert.Equal(1f, ((Transform)Get(toHall, "m_arrows")).localRotation.z);
+        Assert.Equal(1f, ((Transform)Get(toLock, "m_arrows")).localRotation.z);
 
         controller.Model.SetStateActive(1001);
         Run(2.5f);
@@ -131,7 +131,7 @@ public class GameFlowTests : GameTest
         UILabel text = GameObject.Find("DialogSystem").GetComponent<DialogPlayer>().GetComponentInChildren<UILabel>();
         Assert.Equal("Why the rush?", text.text);
         Assert.NotNull(SoundTests.SourceOf("D_C3a_L1f_Thermoskanne_0_EN"));
-        Assert.True(controller.m_dialogActive);
+        Assert.True(controller.DialogActive);
         Assert.False(controller.ChangeLocation(Location.C2a_L1c_Outside_Day, false));
 
         for (int click = 0; click < 3; click++)
@@ -142,7 +142,7 @@ public class GameFlowTests : GameTest
             Engine.Tick(0.05f);
         }
 
-        Assert.False(controller.m_dialogActive);
+        Assert.False(controller.DialogActive);
         Assert.True(controller.Model.StateActive(30002));
         Assert.Null(GameObject.Find("DialogSystem"));
         Assert.Single(Engine.LoadedLevels.FindAll(level => level == "DialogSystem"));

@@ -12,8 +12,8 @@ public class CompareMinigame : MonoBehaviour
             if (picture != null)
             {
                 picture.name = "pic_" + UnityEngine.Random.value;
-                int angel = ((int)(UnityEngine.Random.value * 1000f) % 4) * 90;
-                picture.transform.eulerAngles = new Vector3(0, 0, angel);
+                int angle = ((int)(UnityEngine.Random.value * 1000f) % 4) * 90;
+                picture.transform.eulerAngles = new Vector3(0, 0, angle);
             }
         }
     }

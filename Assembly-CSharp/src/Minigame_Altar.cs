@@ -69,7 +69,7 @@ public class MinigameAltarElement : MonoBehaviour {
 	}
 
 	public int GetElementToMid(int offset = 0) {
-		return ((CurrentIndex+offset)%3);
+		return ((CurrentIndex+offset)%m_numberOfPoints);
 	}
 
 	public void LockIn() {
@@ -149,15 +149,15 @@ public class MinigameAltarManager : MinigameManager {
 		if(elementID == 3) {
 			for(int i = 0; i < 3; i++) {
 				int myElementIndex = m_circles[i].GetComponent<MinigameAltarElement>().GetElementToMid(0);
-				int mID = m_circles[3].GetComponent<MinigameAltarElement>().GetElementToMid((i+1)%3);
+				int midElementIndex = m_circles[3].GetComponent<MinigameAltarElement>().GetElementToMid((i+1)%3);
 
-				m_circles[i].GetComponent<MinigameAltarElement>().PatternObjects[myElementIndex] = m_circles[3].GetComponent<MinigameAltarElement>().PatternObjects[mID];
+				m_circles[i].GetComponent<MinigameAltarElement>().PatternObjects[myElementIndex] = m_circles[3].GetComponent<MinigameAltarElement>().PatternObjects[midElementIndex];
 			}
 		} else {
 			int myElementIndex = m_circles[elementID].GetComponent<MinigameAltarElement>().GetElementToMid(1);
-			int mID = m_circles[3].GetComponent<MinigameAltarElement>().GetElementToMid(elementID);
+			int midElementIndex = m_circles[3].GetComponent<MinigameAltarElement>().GetElementToMid(elementID);
 			
-			m_circles[3].GetComponent<MinigameAltarElement>().PatternObjects[mID] = m_circles[elementID].GetComponent<MinigameAltarElement>().PatternObjects[myElementIndex];
+			m_circles[3].GetComponent<MinigameAltarElement>().PatternObjects[midElementIndex] = m_circles[elementID].GetComponent<MinigameAltarElement>().PatternObjects[myElementIndex];
 		}
 	}
 

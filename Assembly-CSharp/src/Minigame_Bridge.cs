@@ -96,32 +96,32 @@ public class MinigameBridgeManager : MinigameManager {
 		}
 
 		//Trigger color spread on all source tiles
-		bool m_wellConnected = true;
+		bool wellConnected = true;
 		int i = 0;
 		foreach(MinigameBridgeTile tile in m_sources) {
 			//ColorTile() returns true if a way was found to the target lamp
-			bool m_connectedEnd = ColorTile(tile.SourceColor, tile, (int)tile.SourcePosition);
+			bool connectedEnd = ColorTile(tile.SourceColor, tile, tile.SourcePosition);
 			
 			//Switch the corresponding lamp on/off
-			if(m_connectedEnd) {
+			if(connectedEnd) {
 				m_lamps[i].SwitchTo(i == 0 || i == 3 ? LampState.GreenOn : LampState.BlueOn);
 			} else {
 				m_lamps[i].SwitchTo(LampState.Neutral);
 			}
 			
-			m_wellConnected = m_connectedEnd && m_wellConnected;
+			wellConnected = connectedEnd && wellConnected;
 			
 			i++;
 		}
 
-		return m_wellConnected;
+		return wellConnected;
 	}
 
 	private bool ColorTile(Color color, MinigameBridgeTile tile, int inputPosition) {
 		//The result is true if the lamp was connected,
 		//false might occur at the end of a tile's branch
-		bool resultDummy = false;
-		List<int> colorables = tile.SendColor(color, inputPosition, out resultDummy);
+		bool endReached = false;
+		List<int> colorables = tile.SendColor(color, inputPosition, out endReached);
 		
 		if(colorables.Count > 0) {
 			foreach(int outputPosition in colorables) {
@@ -134,11 +134,11 @@ public class MinigameBridgeManager : MinigameManager {
 				MinigameBridgeTile nextTarget = GetOutputTile(tile.PosX, tile.PosY, outputPosition);
 				if(nextTarget != null) {
 					bool result = ColorTile(color, nextTarget, nextInput);
-					resultDummy = result || resultDummy;
+					endReached = result || endReached;
 				}
 			}
 		}
-		return resultDummy;
+		return endReached;
 	}
 
 	private string AsString(MinigameBridgeTile tile) {
@@ -146,8 +146,8 @@ public class MinigameBridgeManager : MinigameManager {
 	}
 
 	private MinigameBridgeTile GetOutputTile(int posX, int posY, int outputPosition) {
-		int y = posX;
-		int x = posY;
+		int x = posX;
+		int y = posY;
 		
 		//Check if the other tile is in the row below
 		if(outputPosition == 3 || outputPosition == 4) {
@@ -160,7 +160,7 @@ public class MinigameBridgeManager : MinigameManager {
 			//Check if the row below has left or right alignment
 			if(m_gridElements[posY].Count < m_gridElements[posY+1].Count) { //right
 				if(outputPosition == 3) {
-					y++;
+					x++;
 				}
 			} else { //left
 				//Check for horizontal bounds
@@ -172,12 +172,12 @@ public class MinigameBridgeManager : MinigameManager {
 				}
 
 				if(outputPosition == 4) {
-					y--;
+					x--;
 				}
 			}
 
 			//Go to row below
-			x++;
+			y++;
 
 		} else if(outputPosition == 1 || outputPosition == 6) {
 			//Check bounds
@@ -187,8 +187,8 @@ public class MinigameBridgeManager : MinigameManager {
 
 			//Check if the row above has left or right alignment
 			if(m_gridElements[posY].Count < m_gridElements[posY-1].Count) { //right
-				if((int)outputPosition == 1) {
-					y++;
+				if(outputPosition == 1) {
+					x++;
 				}
 			} else { //left
 				//Check for horizontal bounds
@@ -199,27 +199,27 @@ public class MinigameBridgeManager : MinigameManager {
 					return null;
 				}
 
-				if((int)outputPosition == 6) {
-					y--;
+				if(outputPosition == 6) {
+					x--;
 				}
 			}
 
 			//Go to row above
-			x--;
+			y--;
 
 		} else {
 			//Check horizontal bounds
-			if(posX == 0 && (int)outputPosition == 5) {
+			if(posX == 0 && outputPosition == 5) {
 				return null;
 			}
-			if(posX == m_gridElements[posY].Count-1 && (int)outputPosition == 2) {
+			if(posX == m_gridElements[posY].Count-1 && outputPosition == 2) {
 				return null;
 			}
 			
-			y += (int)outputPosition == 2 ? 1 : -1;
+			x += outputPosition == 2 ? 1 : -1;
 		}
 
-		return m_gridElements[x][y].GetComponent<MinigameBridgeTile>();
+		return m_gridElements[y][x].GetComponent<MinigameBridgeTile>();
 	}
 
 	private void CheckState() {

@@ -43,11 +43,11 @@ public class TabletDiaryEntryButton : MonoBehaviour
 			m_titleLabel.text = "???";
 		}
 		else{
-			string val = "Diary_" + ( m_locaID < 10 ? "0" : string.Empty ) +  m_locaID;
-			string mediumBorderID = val + "_Date";
-			m_text = val;
+			string textID = "Diary_" + ( m_locaID < 10 ? "0" : string.Empty ) +  m_locaID;
+			string dateID = textID + "_Date";
+			m_text = textID;
 
-			m_titleLabel.text = MeldeTroLib.Text.LocaHelper.Tr(mediumBorderID,"."+mediumBorderID);
+			m_titleLabel.text = MeldeTroLib.Text.LocaHelper.Tr(dateID,"."+dateID);
 		}
 	}
 

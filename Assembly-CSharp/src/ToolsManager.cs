@@ -207,15 +207,15 @@ public class ToolsManager : MonoBehaviour {
 
 	private void CheckNightvision() {
 		if(m_nvLocations.Contains(m_controller.Model.CurrentLocation)) {
-			bool stateA = m_controller.Model.StateActive((int)AlbumState.NightVision3) || !m_controller.Model.StateActive((int)AlbumState.MeetingMarcel);
-			if(m_nightvision.activeSelf != stateA) {
-				bool stateB = m_controller.Model.CurrentLocation != Location.C5d_L13cf_SwingBridge;
+			bool storyAllows = m_controller.Model.StateActive((int)AlbumState.NightVision3) || !m_controller.Model.StateActive((int)AlbumState.MeetingMarcel);
+			if(m_nightvision.activeSelf != storyAllows) {
+				bool locationAllows = m_controller.Model.CurrentLocation != Location.C5d_L13cf_SwingBridge;
 				if(	m_controller.Model.CurrentLocation == Location.C5d_L13cf_SwingBridge
 					&& m_controller.Model.StateActive(m_nvTriggerState.StateID)) {
-					stateB = true;
+					locationAllows = true;
 				}
 					
-				m_nightvision.SetActive(stateA && stateB);
+				m_nightvision.SetActive(storyAllows && locationAllows);
 			}
 		} else {
 			if(m_controller.CurrentTool == TabletTool.NightVision) {

@@ -187,7 +187,7 @@ public class GameStateTests : GameTest
     {
         MONController controller = Boot();
         controller.ChangeDifficulty(Difficulty.Easy, true);
-        Assert.Equal(10, controller.m_hintRefillDuration);
+        Assert.Equal(10, controller.HintRefillDuration);
         Run(5f);
         Assert.InRange(controller.HintFillAmount, 0.45f, 0.55f);
         Assert.False(controller.HintAvailable);
@@ -195,7 +195,7 @@ public class GameStateTests : GameTest
         Assert.True(controller.HintAvailable);
 
         controller.ChangeDifficulty(Difficulty.Normal, false);
-        Assert.Equal(40, controller.m_hintRefillDuration);
+        Assert.Equal(40, controller.HintRefillDuration);
 
         MONController hard = Boot();
         hard.ChangeDifficulty(Difficulty.Hard, true);

@@ -39,7 +39,7 @@ public class DialogTrigger : MonoBehaviour
 
     private void Update()
     {
-        if (Triggering() && !m_controller.m_dialogActive && !DIContainer.TransitionManager.IsBlackScreen)
+        if (Triggering() && !m_controller.DialogActive && !DIContainer.TransitionManager.IsBlackScreen)
         {
             m_controller.StartDialog(m_dialog);
         }

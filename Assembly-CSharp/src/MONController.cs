@@ -22,9 +22,9 @@ public class MONController : MonoBehaviour
     [HideInInspector]
     public float HintFillAmount { get; private set; }
 
-    public int m_hintRefillDuration { get; set; }
+    public int HintRefillDuration { get; set; }
 
-    public bool m_dialogActive { get; private set; }
+    public bool DialogActive { get; private set; }
     
     [HideInInspector]
     public bool FullVersion;
@@ -163,7 +163,7 @@ public class MONController : MonoBehaviour
     
     public bool ChangeLocation(Location nextRoom, bool forceChange,float fadingDuration, AudioID footsteps, bool fadeToBlack)
     {
-        if (m_dialogActive && !forceChange)
+        if (DialogActive && !forceChange)
         {
             return false;
         }
@@ -325,11 +325,11 @@ public class MONController : MonoBehaviour
         }
         if(newDifficulty == Difficulty.Easy)
         {
-            m_hintRefillDuration = 10;
+            HintRefillDuration = 10;
         }
         else if(newDifficulty == Difficulty.Normal)
         {
-            m_hintRefillDuration = 40;
+            HintRefillDuration = 40;
         }
         if (newDifficulty != Difficulty.Hard)
         {
@@ -567,7 +567,7 @@ public class MONController : MonoBehaviour
     {
         m_hintRefillFlag = !m_hintRefillFlag;
         bool refillFlag = m_hintRefillFlag;
-        float duration = m_hintRefillDuration;
+        float duration = HintRefillDuration;
         float timer = 0.0f;
         while (timer < duration)
         {
@@ -594,7 +594,7 @@ public class MONController : MonoBehaviour
             Debug.LogError("Dialog '" + dialogID + "' not set up in dialog editor!");
             return;
         }
-        m_dialogActive = true;
+        DialogActive = true;
         CurrentDialog = dialogID;
         GameMenuScript.SwitchDialog();
 
@@ -607,7 +607,7 @@ public class MONController : MonoBehaviour
         Model.SetStateActive(resultingState);
         
         DIContainer.ObjectHandler.DequeueObjectGroup();
-        m_dialogActive = false;
+        DialogActive = false;
     }
     
     public void RefreshAudioVolumes()

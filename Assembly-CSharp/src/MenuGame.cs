@@ -220,7 +220,7 @@ public class MenuGame : MonoBehaviour
             !DIContainer.TransitionManager.IsBlackScreen &&
             !DIContainer.TransitionManager.IsFading() && 
             m_controller != null &&
-            !m_controller.m_dialogActive &&
+            !m_controller.DialogActive &&
             m_controller.IsMenuAvailable )
         {
             if( m_controller != null && m_controller.CurrentTool != TabletTool.None )

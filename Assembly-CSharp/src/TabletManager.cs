@@ -166,7 +166,7 @@ public class TabletManager : MonoBehaviour {
 
 	public IEnumerator gotNightVisionDevice() {
 		m_controller.Model.SetStateActive(m_nightVisionState.StateID);
-		while (m_controller.m_dialogActive || DIContainer.TransitionManager.IsFading()) {
+		while (m_controller.DialogActive || DIContainer.TransitionManager.IsFading()) {
 			yield return null;
 		}
 	}

@@ -11,7 +11,7 @@ public abstract class TabletTest : GameTest
 	{
 		go.SetActive(false);
 		T component = go.AddComponent<T>();
-		Wire((object)component, fields);
+		Wire(component, fields);
 		go.SetActive(true);
 		return component;
 	}

@@ -308,7 +308,7 @@ public class CheatMenu : MonoBehaviour
             {
                 for(int i = 0; i < 15; i++)
                 {
-                    if(GUI.Button(new Rect(m_buttonWidth * 3 + (((int)i)/5) * m_buttonWidth, 100 + (i%5)*50, m_buttonWidth, 50), "Set Achieve " + ((int)(i+1) ) + "" ) )
+                    if(GUI.Button(new Rect(m_buttonWidth * 3 + (i/5) * m_buttonWidth, 100 + (i%5)*50, m_buttonWidth, 50), "Set Achieve " + (i+1) + "" ) )
                     {
                         DIContainerSocial.GetAchievementManager().TrackAchievement((MonAchievementIds)i);
                     }

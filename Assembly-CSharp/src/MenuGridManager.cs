@@ -188,7 +188,7 @@ public class MenuGridManager : MonoBehaviour
   /// </summary>
   private void OnItemContentChange( int removedItem, int addedItem )
   {
-    if ( addedItem != 0 && m_controller.Model.CollectedItemCount() > 6 )
+    if ( addedItem != 0 && m_controller.Model.CollectedItemCount() > m_maxItemsInInventory )
     {
       m_controller.Model.CurrentInventoryOffset = m_controller.Model.CollectedItemCount() - m_maxItemsInInventory;
     }
@@ -553,7 +553,7 @@ public class MenuGridManager : MonoBehaviour
 
       m_dragObject.GetComponent<BoxCollider>().enabled = false;
       m_dragObjectLayer = m_dragObject.layer;
-      m_dragObject.layer = 9;
+      m_dragObject.layer = (int)Layers.CombinationDragItem;
       m_controller.InventoryDragObject = m_dragObject;
     }
   }
@@ -642,7 +642,7 @@ public class MenuGridManager : MonoBehaviour
           RefreshItemIcons( m_clickedItem, false );
           m_clickedItem.GetComponent<BoxCollider>().enabled = false;
           m_dragObjectLayer = m_clickedItem.layer;
-          m_clickedItem.layer = 9;
+          m_clickedItem.layer = (int)Layers.CombinationDragItem;
         }
         // item is an document holder (page 1-3)
         else if ( tappedItemId > 2000 )

@@ -474,7 +474,7 @@ namespace UnityEngine
 
         public Vector3 forward
         {
-            get { return rotation.Rotate(new Vector3(0f, 0f, 1f)); }
+            get { return rotation.Rotate(Vector3.forward); }
         }
 
         public Vector3 up
